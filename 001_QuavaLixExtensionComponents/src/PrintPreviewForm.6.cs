@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace QuavaLix.ExtensionComponents
+{
+    public partial class PrintPreviewForm : Form
+    {
+    }
+}

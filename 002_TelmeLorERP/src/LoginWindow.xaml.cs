@@ -1,0 +1,270 @@
+using CefSharp;
+using CefSharp.Wpf;
+using CheckUpdate;
+using Masuit.Tools.Security;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Windows;
+using System.Windows.Input;
+using TelmeLor.ERP.Util;
+
+namespace TelmeLor.ERP
+{
+    public partial class LoginWindow : Window
+    {
+        public static Window CurrentWindow;
+
+        public LoginWindow()
+        {
+            CurrentWindow = (Window)this;
+            InitializeComponent();
+            this.ShowTestVersionPrompt();
+            this.LoadLoginInfo();
+            this.DataContext = (object)new LoginViewModel();
+            this.MouseDown += new MouseButtonEventHandler(this.Window_MouseDown);
+            this.InitCefSettings();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            LoginWindow.StartUpdate();
+        }
+
+        private void LoadLoginInfo()
+        {
+            try
+            {
+                string str = GetFileName();
+                if (!string.IsNullOrWhiteSpace(str))
+                {
+                    JObject jobject = (JObject)JObject.Parse(File.ReadAllText(str));
+                    this.UserName.Text = jobject["User"].Value<string>();
+                    bool isChecked = jobject["Checked"].Value<bool>();
+                    this.UserChecked.IsChecked = new bool?(isChecked);
+                    if (isChecked)
+                        this.UserPassword.Password = Encrypt.DesDecrypt(jobject["Password"].Value<string>(), "DES_KEY_PLACEHOLDER");
+                }
+                Process.Start(Path.Combine("Tools", "Helper.exe"));
+            }
+            catch
+            {
+            }
+        }
+
+        private void InitCefSettings()
+        {
+            this.DeleteErrorCache();
+            CefSettings cefSettings = new CefSettings();
+            cefSettings.Locale = "zh-CN";
+            cefSettings.AcceptLanguageList = "zh-CN";
+            cefSettings.LogSeverity = LogSeverity.Disable;
+            string str = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", "locales");
+            cefSettings.CachePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cache");
+            cefSettings.CefCommandLineArgs["lang"] = "zh-CN";
+            cefSettings.CefCommandLineArgs.Add("disable-gpu", "1");
+            cefSettings.CefCommandLineArgs.Add("locales-dir-path", str);
+            Cef.Initialize((CefSettingsBase)cefSettings);
+        }
+
+        private void DeleteErrorCache()
+        {
+            try
+            {
+                string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cache");
+                if (Directory.Exists(path))
+                    Directory.Delete(path, true);
+            }
+            catch
+            {
+            }
+        }
+
+        private void Login_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+                this.LoginBtn_Click((object)null, (RoutedEventArgs)null);
+        }
+
+        private void LoginBtn_Click(object sender, RoutedEventArgs e)
+        {
+            string text = UserName.Text;
+            string str1 = UserPassword.Password;
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                Prompt.Content = (object)"用户名不能为空";
+                return;
+            }
+            if (string.IsNullOrWhiteSpace(str1))
+            {
+                Prompt.Content = (object)"密码不能为空";
+                return;
+            }
+            this.LoginBtn.IsEnabled = false;
+            Prompt.Content = (object) "请求中…";
+            string password = RsaCrypt.RSAEncrypt(str1, "RSA_PUBLIC_KEY_PLACEHOLDER");
+            JObject jobject = (JObject) HttpUtil.Request("http://203.0.113.10:81/up/Api/Login", (object) new
+            {
+                UserName = text,
+                PassWord = password
+            }, string.Empty, "application/json;charset=utf-8", 10000);
+            if (jobject["Code"].ToObject<int>() == 200)
+            {
+                this.CacheLoginInfo(text, str1, UserChecked.IsChecked.GetValueOrDefault());
+                this.Hide();
+                new MainWindow(jobject, text).Show();
+            }
+            else
+            {
+                HandyControl.Controls.MessageBox.Show(this, jobject["Msg"].Value<string>(), "提示", MessageBoxButton.OK,
+                    MessageBoxImage.Hand, MessageBoxResult.None);
+            }
+            this.LoginBtn.IsEnabled = true;
+            Prompt.Content = (object)string.Empty;
+        }
+
+        private void CacheLoginInfo(string user, string password, bool isSaved)
+        {
+            try
+            {
+                string fileName = GetFileName();
+                if (string.IsNullOrWhiteSpace(fileName))
+                    return;
+                var data = new
+                {
+                    User = user,
+                    Password = isSaved ? Encrypt.DesEncrypt(password, "DES_KEY_PLACEHOLDER") : string.Empty,
+                    Checked = isSaved
+                };
+                byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data));
+                FileStream fileStream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
+                try
+                {
+                    fileStream.Write(bytes, 0, bytes.Length);
+                    fileStream.Flush();
+                }
+                finally
+                {
+                    if (fileStream != null)
+                        fileStream.Dispose();
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        private string GetFileName()
+        {
+            try
+            {
+                string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                string path = Path.Combine(baseDirectory, "cache");
+                if (!Directory.Exists(path))
+                    Directory.CreateDirectory(path);
+                string str = Path.Combine(path, "user.cache");
+                if (!File.Exists(str))
+                {
+                    FileStream fileStream = new FileStream(str, FileMode.Create, FileAccess.ReadWrite);
+                    try
+                    {
+                        string json = JsonConvert.SerializeObject(new
+                        {
+                            User = string.Empty,
+                            Password = string.Empty,
+                            Checked = false
+                        });
+                        byte[] bytes = Encoding.UTF8.GetBytes(json);
+                        fileStream.Write(bytes, 0, bytes.Length);
+                        fileStream.Flush();
+                    }
+                    finally
+                    {
+                        if (fileStream != null)
+                            fileStream.Dispose();
+                    }
+                }
+                return str;
+            }
+            catch
+            {
+            }
+
+            return string.Empty;
+        }
+
+        private void ShowTestVersionPrompt()
+        {
+            try
+            {
+                string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                string path = Path.Combine(baseDirectory, "cache");
+                if (!Directory.Exists(path))
+                    Directory.CreateDirectory(path);
+                string str = Path.Combine(path, "test.cache");
+                if (File.Exists(str))
+                {
+                    this.TestVersionPrompt.Content =
+                        (object) ((JObject) JObject.Parse(File.ReadAllText(str))).Value<string>((object) "Content");
+                }
+                else
+                {
+                    FileStream fileStream = new FileStream(str, FileMode.Create, FileAccess.ReadWrite);
+                    try
+                    {
+                        string json = JsonConvert.SerializeObject(new
+                        {
+                            Content = "稳定版本"
+                        });
+                        this.TestVersionPrompt.Content = (object) "稳定版本";
+                        byte[] bytes = Encoding.UTF8.GetBytes(json);
+                        fileStream.Write(bytes, 0, bytes.Length);
+                        fileStream.Flush();
+                    }
+                    finally
+                    {
+                        if (fileStream != null)
+                            fileStream.Dispose();
+                    }
+                }
+            }
+            catch
+            {
+                this.TestVersionPrompt.Content = (object) "稳定版本";
+            }
+        }
+
+        public static void StartUpdate()
+        {
+            try
+            {
+                string url = string.Empty;
+                if (!new CheckUpdateUtil().Start(ref url))
+                    return;
+                MessageBox.Show("发现新版本，即将启动升级器", "升级提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                string text = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "updatesave\\Update.exe");
+                if (!File.Exists(text))
+                {
+                    MessageBox.Show("缺少升级器", "提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    return;
+                }
+                Process.Start(text, url);
+                Environment.Exit(0);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "错误", MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
+        }
+
+        private void Window_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.LeftButton != MouseButtonState.Pressed)
+                return;
+            this.DragMove();
+        }
+    }
+}
