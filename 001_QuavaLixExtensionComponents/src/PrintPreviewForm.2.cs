@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Linq;
 using System.Windows.Forms;
-using QuavaLix.ERP.Windows.Util;
 
 namespace QuavaLix.ExtensionComponents
 {
@@ -13,20 +12,20 @@ namespace QuavaLix.ExtensionComponents
     {
         private void SetupPreview()
         {
-            doxe0WAom6.ShowToolbar = false;
-            doxe0WAom6.BorderStyle = gregn6Lib.GRViewerBorderStyle.grvbs3D;
-            doxe0WAom6.ShowRuler = false;
+            PrintViewer.ShowToolbar = false;
+            PrintViewer.BorderStyle = gregn6Lib.GRViewerBorderStyle.grvbs3D;
+            PrintViewer.ShowRuler = false;
             foreach (var name in ColumnNames)
             {
                 ZoomComboBox.AddItem(name);
             }
-            CuteIfMMhL.AddItem(GetResourceString(5662));
-            CuteIfMMhL.AddItem(GetResourceString(5684));
-            CuteIfMMhL.AddItem(GetResourceString(5704));
+            PrinterCombo.AddItem(GetResourceString(5662));
+            PrinterCombo.AddItem(GetResourceString(5684));
+            PrinterCombo.AddItem(GetResourceString(5704));
             // The stored mode is used as a list index, so it must stay within the three items
             // added above.
-            CuteIfMMhL.ListIndex = StaticData.PriceAmountDisplayMode;
-            CuteIfMMhL.ClickEvent += new EventHandler(ApplyPriceDisplayMode);
+            PrinterCombo.ListIndex = StaticData.PriceAmountDisplayMode;
+            PrinterCombo.ClickEvent += new EventHandler(ApplyPriceDisplayMode);
 
             MaximumSize = new Size(Screen.PrimaryScreen.WorkingArea.Width, Screen.PrimaryScreen.WorkingArea.Height);//全屏显示
             WindowState = FormWindowState.Maximized;
@@ -35,7 +34,7 @@ namespace QuavaLix.ExtensionComponents
             ZoomComboBox.ListIndex = 3;
             AnimateViewerZoom(null, null);
             FilterTextBox.KeyPress += new KeyPressEventHandler(TxtNum_KeyPress);
-            xHIebUbonu.KeyPress += new KeyPressEventHandler(TxtNum_KeyPress);
+            BeginTextBox.KeyPress += new KeyPressEventHandler(TxtNum_KeyPress);
 
             // With no pages the grid stays unbound and no report is filled, so the page counter
             // text below is never set.
@@ -52,10 +51,10 @@ namespace QuavaLix.ExtensionComponents
             // this initial selection does not raise OnParamRowChanged.
             ReportGrid.BindingContext[ReportPages].Position = SelectedIndex;
 
-            FillReport(ReportPages[SelectedIndex]);
+            DisplayReport(ReportPages[SelectedIndex]);
             ReportGrid.SelectionChanged += new EventHandler(OnParamRowChanged);
             ReportGrid.MouseUp += new MouseEventHandler(GridMouseDown);
-            FlatEditBox.Text = string.Format(GetResourceString(5722), doxe0WAom6.CurrentPageNo, doxe0WAom6.PageCount);
+            FlatEditBox.Text = string.Format(GetResourceString(5722), PrintViewer.CurrentPageNo, PrintViewer.PageCount);
         }
 
         private void GridMouseDown(object s, MouseEventArgs o)
@@ -85,46 +84,46 @@ namespace QuavaLix.ExtensionComponents
             switch (ZoomComboBox.ListIndex)
             {
                 case 0:
-                    doxe0WAom6.ZoomPercent = 25;
+                    PrintViewer.ZoomPercent = 25;
                     break;
                 case 1:
-                    doxe0WAom6.ZoomPercent = 50;
+                    PrintViewer.ZoomPercent = 50;
                     break;
                 case 2:
-                    doxe0WAom6.ZoomPercent = 70;
+                    PrintViewer.ZoomPercent = 70;
                     break;
                 case 3:
-                    doxe0WAom6.ZoomPercent = 100;
+                    PrintViewer.ZoomPercent = 100;
                     break;
                 case 4:
-                    doxe0WAom6.ZoomPercent = 120;
+                    PrintViewer.ZoomPercent = 120;
                     break;
                 case 5:
-                    doxe0WAom6.ZoomPercent = 150;
+                    PrintViewer.ZoomPercent = 150;
                     break;
                 case 6:
-                    doxe0WAom6.ZoomPercent = 200;
+                    PrintViewer.ZoomPercent = 200;
                     break;
                 case 7:
-                    doxe0WAom6.ZoomPercent = 250;
+                    PrintViewer.ZoomPercent = 250;
                     break;
                 case 8:
-                    doxe0WAom6.ZoomPercent = 300;
+                    PrintViewer.ZoomPercent = 300;
                     break;
                 case 9:
-                    doxe0WAom6.ZoomPercent = 350;
+                    PrintViewer.ZoomPercent = 350;
                     break;
                 case 10:
-                    doxe0WAom6.ZoomPercent = 400;
+                    PrintViewer.ZoomPercent = 400;
                     break;
                 case 11:
-                    doxe0WAom6.ZoomToWidth();
+                    PrintViewer.ZoomToWidth();
                     break;
                 case 12:
-                    doxe0WAom6.ZoomToHeight();
+                    PrintViewer.ZoomToHeight();
                     break;
                 case 13:
-                    doxe0WAom6.ZoomToFit();
+                    PrintViewer.ZoomToFit();
                     break;
                 default:
                     break;
@@ -175,13 +174,13 @@ namespace QuavaLix.ExtensionComponents
         {
             try
             {
-                ReportParams.DefaultRepName = e.XfLogo;
-                ReportParams.ReportType = e.RepType;
+                ReportParams.DefaultRepName = e.Xf_logo;
+                ReportParams.ReportType = e.Rep_type;
                 // The first allowed printer setting wins; the offset boxes are cleared when none
                 // matches, because the null-conditional gives null text.
                 CurrentPrinterSetting = StaticData.PrinterSettings.FirstOrDefault(IsPrinterAllowed);
                 this.FilterTextBox.Text = CurrentPrinterSetting?.RightOffset.ToString();
-                this.xHIebUbonu.Text = CurrentPrinterSetting?.DownOffset.ToString();
+                this.BeginTextBox.Text = CurrentPrinterSetting?.DownOffset.ToString();
 
                 if (CurrentPrinterSetting != null)
                 {

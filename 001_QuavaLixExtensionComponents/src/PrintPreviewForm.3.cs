@@ -19,11 +19,11 @@ namespace QuavaLix.ExtensionComponents
             int step;
             // Above 100% the zoom moves in steps of 50; at exactly 100% zooming in also moves by
             // 50 while zooming out moves by 10, so 100 goes up to 150 but down to 90.
-            if (GetViewerZoomPercent(doxe0WAom6) > 100)
+            if (GetViewerZoomPercent(PrintViewer) > 100)
             {
                 step = 50;
             }
-            else if (GetViewerZoomPercent(doxe0WAom6) == 100 && direction == 0)
+            else if (GetViewerZoomPercent(PrintViewer) == 100 && direction == 0)
             {
                 step = 50;
             }
@@ -34,13 +34,13 @@ namespace QuavaLix.ExtensionComponents
             // A Tag of 0 zooms in and any other value zooms out.
             if (direction != 0)
             {
-                SetViewerZoomPercent(doxe0WAom6, GetViewerZoomPercent(doxe0WAom6) - step);
+                SetViewerZoomPercent(PrintViewer, GetViewerZoomPercent(PrintViewer) - step);
             }
             else
             {
-                SetViewerZoomPercent(doxe0WAom6, GetViewerZoomPercent(doxe0WAom6) + step);
+                SetViewerZoomPercent(PrintViewer, GetViewerZoomPercent(PrintViewer) + step);
             }
-            ZoomComboBox.Text = string.Format(GetResourceString(6308), GetViewerZoomPercent(doxe0WAom6));
+            ZoomComboBox.Text = string.Format(GetResourceString(6308), GetViewerZoomPercent(PrintViewer));
         }
 
         void UpdatePageStatus(object sender, EventArgs e)
@@ -49,18 +49,18 @@ namespace QuavaLix.ExtensionComponents
             // status text is refreshed afterwards with the current page and page count.
             if (Convert.ToInt32(((Control)sender).Tag) != 0)
             {
-                GoToNextPage(doxe0WAom6);
+                GoToNextPage(PrintViewer);
             }
             else
             {
-                GoToPriorPage(doxe0WAom6);
+                GoToPriorPage(PrintViewer);
             }
-            FlatEditBox.Text = string.Format(GetResourceString(5722), GetViewerCurrentPageNo(doxe0WAom6), GetViewerPageCount(doxe0WAom6));
+            FlatEditBox.Text = string.Format(GetResourceString(5722), GetViewerCurrentPageNo(PrintViewer), GetViewerPageCount(PrintViewer));
         }
 
         void OnSelectHandTool(object sender, EventArgs e)
         {
-            SetViewerToolControlType(doxe0WAom6, GRToolControlType.grtctHand);
+            SetViewerToolControlType(PrintViewer, GRToolControlType.grtctHand);
         }
 
         void OnMenuButtonClick(object sender, EventArgs e)
@@ -106,22 +106,22 @@ namespace QuavaLix.ExtensionComponents
 
             // Only one designer window is kept: an earlier one is closed and disposed before a new
             // one is opened, so its save handler stops firing.
-            if (bBmeccQ5iP != null)
+            if (reportDesignForm != null)
             {
-                bBmeccQ5iP.Close();
-                bBmeccQ5iP.Dispose();
-                bBmeccQ5iP = null;
+                reportDesignForm.Close();
+                reportDesignForm.Dispose();
+                reportDesignForm = null;
             }
 
-            bBmeccQ5iP = new ReportDesignForm(ReportParams);
+            reportDesignForm = new ReportDesignForm(ReportParams);
             // Saving in the designer calls ShowReport, so the preview reloads the edited template.
-            bBmeccQ5iP.SaveReportSuccess += new ReportDesignForm.SaveReportSuccessHandle(ShowReport);
-            bBmeccQ5iP.Show(this);
+            reportDesignForm.SaveReportSuccess += new ReportDesignForm.SaveReportSuccessHandle(ShowReport);
+            reportDesignForm.Show(this);
         }
 
         private void RefreshReportData()
         {
-            FillReportRecords(GridReport, ReportData.Copy(), GetComboListIndex(CuteIfMMhL));
+            FillReportRecords(GridReport, ReportData.Copy(), GetComboListIndex(PrinterCombo));
         }
 
         void OnParamRowChanged(object sender, EventArgs e)
@@ -136,7 +136,7 @@ namespace QuavaLix.ExtensionComponents
             Report report = ReportGrid.CurrentRow == null ? null : ReportGrid.CurrentRow.DataBoundItem as Report;
             if (GridReport != null)
             {
-                LoadReport(report);
+                DisplayReport(report);
             }
         }
 

@@ -69,8 +69,8 @@ namespace QuavaLix.ExtensionComponents
                     SettingsGroup.Visible = false;
                     return;
                 }
-                ReportParams.DefaultRepName = report.XfLogo;
-                ReportParams.ReportType = report.RepType;
+                ReportParams.DefaultRepName = report.Xf_logo;
+                ReportParams.ReportType = report.Rep_type;
                 // With no report path there is nothing to key the setting by, so the panel just
                 // closes without saving.
                 if (string.IsNullOrWhiteSpace(ReportParams.ReportPath))
@@ -89,18 +89,19 @@ namespace QuavaLix.ExtensionComponents
                     CurrentPrinterSetting = new PrinterSetting();
                     StaticData.PrinterSettings.Add(CurrentPrinterSetting);
                 }
-                CurrentPrinterSetting.ReportPath = ReportParams.ReportPath;
+                CurrentPrinterSetting.ReportName = ReportParams.DefaultRepName;
                 CurrentPrinterSetting.PrinterName = PaperSizeCombo.Text;
                 // A box that fails to parse leaves its offset at 0 instead of throwing, so an
-                // empty or bad box resets that offset.
-                float.TryParse(FilterTextBox.Text, out var fDownOffset);
-                float.TryParse(xHIebUbonu.Text, out var fRightOffset);
+                // empty or bad box resets that offset. The boxes are read as ShowReport fills
+                // them: FilterTextBox holds the right offset, BeginTextBox the down offset.
+                float.TryParse(FilterTextBox.Text, out var fRightOffset);
+                float.TryParse(BeginTextBox.Text, out var fDownOffset);
                 CurrentPrinterSetting.DownOffset = fDownOffset;
                 CurrentPrinterSetting.RightOffset = fRightOffset;
-                // The whole list is rewritten on every save, not just the current entry, and the
-                // write throws if the Print folder is missing; the catch below reports that as a
-                // message box.
-                File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Print/PrintSetting.json"), JsonConvert.SerializeObject(StaticData.PrinterSettings, Formatting.Indented));
+                // The whole list is rewritten on every save, not just the current entry, into
+                // printsetting.json beside the program, where RegistryHelper reads it at start; a
+                // failed write is reported by the catch below as a message box.
+                File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "printsetting.json"), JsonConvert.SerializeObject(StaticData.PrinterSettings, Formatting.Indented));
                 // The settings are written to file before the printers take them, so a failed
                 // write leaves the printers unchanged.
                 printDocument.PrinterSettings.PrinterName = CurrentPrinterSetting.PrinterName;
@@ -134,8 +135,8 @@ namespace QuavaLix.ExtensionComponents
                 return;
             var reportData = new
             {
-                Id = report.Id,
-                XfLogo = report.XfLogo,
+                Id = report.Auto_id,
+                XfLogo = report.Xf_logo,
                 Qxcs = QxcsValue
             };
             var result =
@@ -183,7 +184,7 @@ namespace QuavaLix.ExtensionComponents
             }
             var reportData = new
             {
-                Id = report.Id,
+                Id = report.Auto_id,
                 Qxcs = QxcsValue
             };
             var result =
@@ -210,11 +211,11 @@ namespace QuavaLix.ExtensionComponents
                 ReportGrid.SelectionChanged += OnParamRowChanged;
                 // With no row left the viewer is stopped and given a fresh, empty report object,
                 // so the last removed report is no longer shown.
-                doxe0WAom6.Stop();
+                PrintViewer.Stop();
                 GridReport = null;
-                doxe0WAom6.Report = null;
+                PrintViewer.Report = null;
                 GridReport = new gregn6Lib.GridppReportClass();
-                doxe0WAom6.Report = GridReport;
+                PrintViewer.Report = GridReport;
             }
             else
             {
@@ -230,20 +231,20 @@ namespace QuavaLix.ExtensionComponents
         {
             // Leaving the mode unchanged avoids redrawing the report when the same choice is
             // picked again.
-            if (StaticData.PriceAmountDisplayMode == CuteIfMMhL.ListIndex)
+            if (StaticData.PriceAmountDisplayMode == PrinterCombo.ListIndex)
                 return;
-            StaticData.PriceAmountDisplayMode = CuteIfMMhL.ListIndex;
+            StaticData.PriceAmountDisplayMode = PrinterCombo.ListIndex;
             Report report = ReportGrid.CurrentRow?.DataBoundItem as Report;
             if (report != null)
             {
                 DisplayReport(report);
                 return;
             }
-            doxe0WAom6.Stop();
+            PrintViewer.Stop();
             GridReport = null;
-            doxe0WAom6.Report = null;
+            PrintViewer.Report = null;
             GridReport = new gregn6Lib.GridppReportClass();
-            doxe0WAom6.Report = GridReport;
+            PrintViewer.Report = GridReport;
         }
 
         /// <summary>

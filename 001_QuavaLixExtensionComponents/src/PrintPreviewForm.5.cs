@@ -11,9 +11,7 @@ using System.IO.Compression;
 using Masuit.Tools.Security;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using QuavaLix.ERP.Windows.Util;
 using System.Media;
-using QuavaLix.ERP.Windows.Util.PrinterTemplate;
 using XtremeSuiteControls;
 
 namespace QuavaLix.ExtensionComponents
@@ -76,7 +74,7 @@ namespace QuavaLix.ExtensionComponents
             // otherwise the update stays in the data until that row is shown.
             if (item as Report == report)
             {
-                LoadReport(report);
+                DisplayReport(report);
             }
         }
 

@@ -59,7 +59,7 @@ namespace QuavaLix.ExtensionComponents
         private Label NameLabel;
         private Label CodeLabel;
         private TextBox FilterTextBox;
-        private TextBox ValueTextBox;
+        private TextBox BeginTextBox;
         private AxXtremeSuiteControls.AxPushButton PrintButton;
         private AxXtremeSuiteControls.AxPushButton ExportButton;
         private AxXtremeSuiteControls.AxPushButton CloseButton;
@@ -67,7 +67,7 @@ namespace QuavaLix.ExtensionComponents
         private AxXtremeSuiteControls.AxPushButton PreviousPageButton;
         private AxXtremeSuiteControls.AxFlatEdit FlatEditBox;
         private AxXtremeSuiteControls.AxPushButton NextPageButton;
-        private AxXtremeSuiteControls.AxPushButton ExcludedButton;
+        private AxXtremeSuiteControls.AxPushButton ToolsButton;
         private AxXtremeSuiteControls.AxPushButton StyleButton;
         private AxXtremeSuiteControls.AxPushButton MenuButton;
         private AxXtremeSuiteControls.AxComboBox PaperSizeCombo;
@@ -78,7 +78,7 @@ namespace QuavaLix.ExtensionComponents
         private AxXtremeCommandBars.AxImageManager ImageManager;
         private AxXtremeSuiteControls.AxPushButton NotifyButton;
         private DataGridView ReportGrid;
-        private AxXtremeSuiteControls.AxComboBox OptionComboBox;
+        private AxXtremeSuiteControls.AxComboBox PrinterCombo;
         private DataGridViewTextBoxColumn ValueColumn;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -240,7 +240,7 @@ namespace QuavaLix.ExtensionComponents
                 return;
             }
 
-            MenuItem extraItem = new MenuItem((string)GetResourceString(5172), new System.EventHandler(OnExtraMenuItemClick));
+            MenuItem extraItem = new MenuItem((string)GetResourceString(5172), new System.EventHandler(OnDesignReportClick));
             this.EmptyMenu = new System.Windows.Forms.ContextMenu();
             AddMenuItem(GetMenuItems(this.EmptyMenu), extraItem);
         }
@@ -270,8 +270,8 @@ namespace QuavaLix.ExtensionComponents
 
                 foreach (Control control in this.Controls)
                 {
-                    // ExcludedButton is deliberately left without the shared mouse handler.
-                    if (control == ExcludedButton) continue;
+                    // ToolsButton is deliberately left without the shared mouse handler.
+                    if (control == ToolsButton) continue;
 
                     if (control is Button)
                     {

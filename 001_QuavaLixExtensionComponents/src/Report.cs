@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Microsoft.Win32;
-using ReportDesign.CustomStructure;
 
 namespace QuavaLix.ExtensionComponents
 {

@@ -31,7 +31,7 @@ internal class JsDialogHandler : IJsDialogHandler
             // Alerts appear as the app's own message box. Setting suppressMessage and returning
             // false tells CEF to skip its own dialog.
             case CefJsDialogType.Alert:
-                HandyControl.Controls.MessageBox.Show(message_text, ResourceStrings.Resources.HwsqQp4wVY(274), MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
+                HandyControl.Controls.MessageBox.Show(message_text, ResourceLookup.ResourceTextReader.GetString(274), MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
                 suppressMessage = true;
                 return false;
             case CefJsDialogType.Confirm:
@@ -43,7 +43,7 @@ internal class JsDialogHandler : IJsDialogHandler
                 }
                 using (callback)
                 {
-                    MessageBoxResult result = HandyControl.Controls.MessageBox.Show(message_text, ResourceStrings.Resources.HwsqQp4wVY(274), MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.None);
+                    MessageBoxResult result = HandyControl.Controls.MessageBox.Show(message_text, ResourceLookup.ResourceTextReader.GetString(274), MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.None);
                     // Only Yes confirms; any other result, including closing the box, counts as
                     // cancel. Confirm dialogs take no input text, so an empty string is passed.
                     callback.Continue(result == MessageBoxResult.Yes, string.Empty);

@@ -37,7 +37,7 @@ namespace TelmeLor.ERP
 
         private static string GetString(int id)
         {
-            return (string)ResourceStrings.Resources.HwsqQp4wVY(id);
+            return (string)ResourceLookup.ResourceTextReader.GetString(id);
         }
 
         private static string EscapeJsString(string value)
@@ -86,6 +86,7 @@ namespace TelmeLor.ERP
             this.Browser.AllowDrop = true;
 
             this.Browser.MenuHandler = new MenuHandler();
+            this.Browser.BrowserSettings = settings;
             this.Browser.BrowserSettings.DefaultEncoding = "utf-8";
             this.Browser.BrowserSettings.AcceptLanguageList = "zh-CN,en;q=0.9";
 

@@ -25,7 +25,7 @@ namespace TelmeLor.ERP
                 // The suggested path puts the current Windows account name between two resource
                 // strings, ahead of the page's file name. The save dialog still lets the user
                 // change it.
-                callback.Continue(ResourceStrings.Resources.HwsqQp4wVY(226) + WindowsIdentity.GetCurrent().Name + ResourceStrings.Resources.HwsqQp4wVY(248) + downloadItem.SuggestedFileName, showDialog: true);
+                callback.Continue(ResourceLookup.ResourceTextReader.GetString(226) + WindowsIdentity.GetCurrent().Name + ResourceLookup.ResourceTextReader.GetString(248) + downloadItem.SuggestedFileName, showDialog: true);
             }
         }
 

@@ -21,7 +21,7 @@ namespace TelmeLor.ERP
         public RelayCommand(Action execute, Func<bool> canExecute)
         {
             // The action is required; only the availability check may be omitted.
-            _execute = execute ?? throw new ArgumentNullException(ResourceStrings.Resources.HwsqQp4wVY(412));
+            _execute = execute ?? throw new ArgumentNullException(ResourceLookup.ResourceTextReader.GetString(412));
             _canExecute = canExecute;
         }
 

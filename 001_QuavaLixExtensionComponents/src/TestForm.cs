@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+
+namespace QuavaLix.ExtensionComponents
+{
+    /// <summary>
+    /// Shown for a socket message without a known status, to see that the page reaches the program.
+    /// </summary>
+    public class TestForm : Form
+    {
+        public TestForm()
+        {
+            Text = "TestForm";
+            StartPosition = FormStartPosition.CenterScreen;
+        }
+    }
+}
