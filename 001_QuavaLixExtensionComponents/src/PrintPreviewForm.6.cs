@@ -89,7 +89,11 @@ namespace QuavaLix.ExtensionComponents
         /// </summary>
         private static void FillReportRecords(GridppReport report, DataTable table, int mode)
         {
-            var hidden = PriceFieldIds.Where(id => mode >= 1).Concat(AmountFieldIds.Where(id => mode >= 2)).Select(GetResourceString).ToList();
+            var hidden = new List<string>();
+            if (mode >= 1)
+                hidden.AddRange(PriceFieldIds.Select(GetResourceString));
+            if (mode >= 2)
+                hidden.AddRange(AmountFieldIds.Select(GetResourceString));
             foreach (DataColumn column in table.Columns)
             {
                 if (!hidden.Contains(column.ColumnName.ToLower()))
