@@ -137,11 +137,8 @@ namespace CefSharp
 
     public static class Cef
     {
-        public static bool IsInitialized { get; private set; }
-
         public static bool Initialize(CefSettingsBase settings)
         {
-            IsInitialized = true;
             return true;
         }
     }
@@ -153,6 +150,5 @@ namespace CefSharp
 
     public class FrameLoadEndEventArgs : EventArgs
     {
-        public string Url { get; set; }
     }
 }

@@ -10,9 +10,7 @@ namespace Fleck
     public enum LogLevel
     {
         Debug,
-        Info,
-        Warn,
-        Error
+        Info
     }
 
     public static class FleckLog
@@ -32,7 +30,7 @@ namespace Fleck
     /// Serves one location, such as ws://127.0.0.1:8181; every client that connects is handed to the
     /// start action as a connection of its own.
     /// </summary>
-    public class WebSocketServer : IDisposable
+    public class WebSocketServer
     {
         private readonly WebSocketSharp.Server.WebSocketServer server;
         private readonly string path;
@@ -49,11 +47,6 @@ namespace Fleck
         {
             server.AddWebSocketService(path, () => new Behavior(config));
             server.Start();
-        }
-
-        public void Dispose()
-        {
-            server.Stop();
         }
 
         private class Connection : IWebSocketConnection

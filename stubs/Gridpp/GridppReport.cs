@@ -14,13 +14,11 @@ namespace gregn6Lib
 {
     public enum GRViewerBorderStyle
     {
-        grvbsNone,
         grvbs3D
     }
 
     public enum GRToolControlType
     {
-        grtctNone,
         grtctHand
     }
 
