@@ -28,7 +28,7 @@ namespace QuavaLix.ERP.Windows
         public static void WriteConfigFile(string fileName, string key, string value, string section, string attribute)
         {
             XDocument document = Load(fileName, 1);
-            XElement parent = section == null ? document.Root : Find(document.Root, null, section);
+            XElement parent = section == null ? document.Root : document.Root.Element(section);
             if (parent == null)
                 document.Root.Add(parent = new XElement(section));
             XElement node = Find(parent, null, key);

@@ -53,7 +53,6 @@ namespace QuavaLix.ExtensionComponents
         private void DisplayReport(Report report)
         {
             PrintViewer.Stop();
-            PrintViewer.Report = null;
             GridReport = new GridppReportClass();
             PrintViewer.Report = GridReport;
             if (report == null)
