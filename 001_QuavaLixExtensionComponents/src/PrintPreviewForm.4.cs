@@ -198,8 +198,10 @@ namespace QuavaLix.ExtensionComponents
                 ReportGrid.SelectionChanged -= OnParamRowChanged;
                 ReportPages.Remove(report);
                 // Setting DataSource to null first makes the grid rebind to the same list
-                // instance, so the removed row disappears.
+                // instance, so the removed row disappears; the list's CurrencyManager is told that
+                // the list shrank, so its position no longer points past the last row.
                 ReportGrid.DataSource = null;
+                ((CurrencyManager)ReportGrid.BindingContext[ReportPages]).Refresh();
                 ReportGrid.DataSource = ReportPages;
                 report = (Report)ReportGrid.CurrentRow?.DataBoundItem;
                 if (report != null)

@@ -189,8 +189,11 @@ namespace QuavaLix.Tests
             Assert.Equal("下一条没有了", MessageBoxes.Last());
 
             Assert.True(menu.MenuItems[1].Visible);
+            var grid = Field<DataGridView>(form, "ReportGrid");
+            OnUi(() => grid.CurrentCell = grid.Rows[1].Cells[0]);
             OnUi(() => menu.MenuItems[1].PerformClick());
-            Assert.Equal(new[] { "T2" }, reports.Select(r => r.Xf_logo));
+            Assert.Equal(new[] { "T9" }, reports.Select(r => r.Xf_logo));
+            Assert.Equal("T9", OnUi(() => Field<ParamData>(form, "ReportParams").DefaultRepName));
             Assert.StartsWith("/6680 {\"Id\":2", Posts().Last());
 
             form = Open(Message());
