@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace QuavaLix.ExtensionComponents
 {
     /// <summary>
-    /// Shown for a socket message without a known status, to see that the page reaches the program.
+    /// Shown for a socket message that has no status, to see that the page reaches the program.
     /// </summary>
     public class TestForm : Form
     {

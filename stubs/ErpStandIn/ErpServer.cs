@@ -1,11 +1,12 @@
 // Stand-in for the ERP server that the extension calls back, on 127.0.0.1 and a port of the caller's.
-// Its data folder holds reports.json (the reports in order) and update.json (the newest version and
-// its address); every post is recorded in posts.log there.
+// Its data folder holds reports.json (the reports in order; a confirmed one is marked there) and
+// update.json (the newest version and its address); every post is recorded in posts.log there.
 using System;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ResourceLookup;
 
@@ -67,7 +68,7 @@ namespace ErpStandIn
             // The confirm and mark-printed paths and the printed reply's key are the program's
             // hidden strings.
             if (path.EndsWith("/" + ResourceTextReader.GetString(6680)))
-                return new JObject { ["status"] = 200 }.ToString();
+                return Confirm(JObject.Parse(body).Value<int>("Id")).ToString();
             if (path.EndsWith("/" + ResourceTextReader.GetString(8352)))
                 return new JObject { [ResourceTextReader.GetString(6540)] = 200 }.ToString();
             return new JObject { ["status"] = 404, ["data"] = "unknown path " + path }.ToString();
@@ -75,11 +76,29 @@ namespace ErpStandIn
 
         private JObject NextReport(int id)
         {
-            JArray reports = JArray.Parse(File.ReadAllText(Path.Combine(dataDir, "reports.json")));
+            JArray reports = ReadReports();
             int index = reports.Select(r => r.Value<int>("Auto_id")).ToList().IndexOf(id);
             if (index < 0)
-                return new JObject { ["status"] = 404, ["data"] = "no report " + id };
+                return NoReport(id);
             return new JObject { ["status"] = 200, ["data"] = index + 1 < reports.Count ? reports[index + 1] : JValue.CreateNull() };
         }
+
+        /// <summary>Marks the report with the posted Id confirmed in reports.json.</summary>
+        private JObject Confirm(int id)
+        {
+            JArray reports = ReadReports();
+            JToken report = reports.FirstOrDefault(r => r.Value<int>("Auto_id") == id);
+            if (report == null)
+                return NoReport(id);
+            report["Confirmed"] = true;
+            File.WriteAllText(ReportsFile, reports.ToString(Formatting.None));
+            return new JObject { ["status"] = 200 };
+        }
+
+        private string ReportsFile => Path.Combine(dataDir, "reports.json");
+
+        private JArray ReadReports() => JArray.Parse(File.ReadAllText(ReportsFile));
+
+        private static JObject NoReport(int id) => new JObject { ["status"] = 404, ["data"] = "no report " + id };
     }
 }

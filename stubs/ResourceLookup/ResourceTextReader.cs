@@ -1,4 +1,4 @@
-// Stand-in for the product's hidden-string table (shared/GAPS.md, section A): each id reads as its
+// Stand-in for the product's hidden-string table, which both parts read by id: each id reads as its
 // decimal text (924 gives "924") and nothing else. It decodes nothing and holds no texts.
 using System.Globalization;
 

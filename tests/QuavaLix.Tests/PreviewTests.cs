@@ -196,6 +196,13 @@ namespace QuavaLix.Tests
             Assert.Equal("T9", OnUi(() => Field<ParamData>(form, "ReportParams").DefaultRepName));
             Assert.StartsWith("/6680 {\"Id\":2", Posts().Last());
 
+            // A report the server does not hold is refused with its reason, and the row stays.
+            message["reportList"][0]["Auto_id"] = 5;
+            form = Open(message);
+            OnUi(() => Field<ContextMenu>(form, "GridContextMenu").MenuItems[1].PerformClick());
+            Assert.Equal("no report 5", MessageBoxes.Last());
+            Assert.Equal(2, Field<List<Report>>(form, "ReportPages").Count);
+
             form = Open(Message());
             Assert.False(Field<ContextMenu>(form, "GridContextMenu").MenuItems[1].Visible);
         }
