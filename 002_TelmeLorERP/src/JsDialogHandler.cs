@@ -8,7 +8,12 @@ internal class JsDialogHandler : IJsDialogHandler
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool OnBeforeUnloadDialog(IWebBrowser chromiumWebBrowser, IBrowser browser, string messageText, bool isReload, IJsDialogCallback callback)
     {
-        // Reports the before-unload dialog as handled without showing anything.
+        // Lets the page leave without showing anything: the answer goes through the callback at
+        // once, and true tells CEF so.
+        using (callback)
+        {
+            callback.Continue(true, string.Empty);
+        }
         return true;
     }
 

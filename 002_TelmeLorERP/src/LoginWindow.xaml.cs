@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
@@ -46,12 +47,32 @@ namespace TelmeLor.ERP
                     bool isChecked = jobject["Checked"].Value<bool>();
                     this.UserChecked.IsChecked = new bool?(isChecked);
                     if (isChecked)
-                        this.UserPassword.Password = Encrypt.DesDecrypt(jobject["Password"].Value<string>(), "DES_KEY_PLACEHOLDER");
+                        this.UserPassword.Password = UnprotectPassword(jobject["Password"].Value<string>());
                 }
-                Process.Start(Path.Combine("Tools", "Helper.exe"));
             }
             catch
             {
+            }
+            try
+            {
+                Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tools", "Helper.exe"));
+            }
+            catch
+            {
+            }
+        }
+
+        // A remembered password is kept protected for the current Windows user. One saved under the
+        // earlier DES key is still read, and the next login saves it protected.
+        private static string UnprotectPassword(string saved)
+        {
+            try
+            {
+                return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(saved), null, DataProtectionScope.CurrentUser));
+            }
+            catch
+            {
+                return Encrypt.DesDecrypt(saved, "DES_KEY_PLACEHOLDER");
             }
         }
 
@@ -63,18 +84,19 @@ namespace TelmeLor.ERP
             cefSettings.AcceptLanguageList = "zh-CN";
             cefSettings.LogSeverity = LogSeverity.Disable;
             string str = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", "locales");
-            cefSettings.CachePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cache");
+            cefSettings.CachePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cache", "browser");
             cefSettings.CefCommandLineArgs["lang"] = "zh-CN";
             cefSettings.CefCommandLineArgs.Add("disable-gpu", "1");
             cefSettings.CefCommandLineArgs.Add("locales-dir-path", str);
             Cef.Initialize((CefSettingsBase)cefSettings);
         }
 
+        // Clears the browser's own cache; the login and version files beside it in cache/ stay.
         private void DeleteErrorCache()
         {
             try
             {
-                string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cache");
+                string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cache", "browser");
                 if (Directory.Exists(path))
                     Directory.Delete(path, true);
             }
@@ -136,7 +158,7 @@ namespace TelmeLor.ERP
                 var data = new
                 {
                     User = user,
-                    Password = isSaved ? Encrypt.DesEncrypt(password, "DES_KEY_PLACEHOLDER") : string.Empty,
+                    Password = isSaved ? Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(password), null, DataProtectionScope.CurrentUser)) : string.Empty,
                     Checked = isSaved
                 };
                 byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data));

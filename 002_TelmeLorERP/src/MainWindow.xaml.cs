@@ -55,7 +55,9 @@ namespace TelmeLor.ERP
             string url = GetString(1996);
             var jsScript = new StringBuilder();
 
-            jsScript.AppendLine("window.addEventListener('DOMContentLoaded', (e) => {");
+            // The script runs when the frame has loaded, after DOMContentLoaded, so the body runs at
+            // once then; on a page still loading it waits for that event.
+            jsScript.AppendLine("(function (init) { if (document.readyState === 'loading') window.addEventListener('DOMContentLoaded', init); else init(); })((e) => {");
             this.appInfo = (JObject)this.loginInfo["data"][GetString(2084)];
 
             this.Title = "示例ERP-飞书" + this.appInfo[GetString(2110)]?.ToObject<string>() + GetString(2136);
@@ -141,7 +143,7 @@ namespace TelmeLor.ERP
         {
             try
             {
-                Process.Start(Path.Combine(@"resources/js", @"electron.exe"));
+                Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"resources/js", @"electron.exe"));
             }
             catch { }
         }

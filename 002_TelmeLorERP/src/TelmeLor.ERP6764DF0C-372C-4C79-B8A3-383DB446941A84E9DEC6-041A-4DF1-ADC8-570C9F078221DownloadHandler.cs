@@ -1,7 +1,7 @@
 using CefSharp;
 
+using System;
 using System.Runtime.CompilerServices;
-using System.Security.Principal;
 
 namespace TelmeLor.ERP
 {
@@ -22,10 +22,10 @@ namespace TelmeLor.ERP
             // The using block disposes the callback once the save path has been handed over.
             using (callback)
             {
-                // The suggested path puts the current Windows account name between two resource
-                // strings, ahead of the page's file name. The save dialog still lets the user
-                // change it.
-                callback.Continue(ResourceLookup.ResourceTextReader.GetString(226) + WindowsIdentity.GetCurrent().Name + ResourceLookup.ResourceTextReader.GetString(248) + downloadItem.SuggestedFileName, showDialog: true);
+                // The suggested path puts the current Windows user name, without its domain, between
+                // two resource strings, ahead of the page's file name. The save dialog still lets the
+                // user change it.
+                callback.Continue(ResourceLookup.ResourceTextReader.GetString(226) + Environment.UserName + ResourceLookup.ResourceTextReader.GetString(248) + downloadItem.SuggestedFileName, showDialog: true);
             }
         }
 

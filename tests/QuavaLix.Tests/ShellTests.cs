@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using CefSharp;
 using TelmeLor.ERP;
 using Xunit;
 
@@ -25,6 +26,23 @@ namespace QuavaLix.Tests
             Assert.Equal(1, runs);
             Assert.True(new RelayCommand(() => { }).CanExecute(null));
             Assert.Throws<ArgumentNullException>(() => new RelayCommand(null));
+        }
+
+        [Fact]
+        public void LeavingThePageIsAnsweredThroughTheCallback()
+        {
+            var handler = (IJsDialogHandler)Activator.CreateInstance(typeof(RelayCommand).Assembly.GetType("JsDialogHandler"), true);
+            var callback = new DialogCallback();
+            Assert.True(handler.OnBeforeUnloadDialog(null, null, "leave?", false, callback));
+            Assert.Equal(true, callback.Answer);
+        }
+
+        private sealed class DialogCallback : IJsDialogCallback
+        {
+            public bool? Answer;
+            public bool IsDisposed { get; private set; }
+            public void Continue(bool success, string userInput) => Answer = success;
+            public void Dispose() => IsDisposed = true;
         }
 
         [Fact]
