@@ -207,7 +207,7 @@ namespace QuavaLix.ExtensionComponents
             item.OwnerForm = this;
             int index = Convert.ToInt32(((MenuItem)sender).Tag);
             string exportName;
-            if (!string.IsNullOrWhiteSpace(ReportExportName))
+            if (!string.IsNullOrWhiteSpace(ReportExportName) && ReportData.Rows.Count > 0)
             {
                 // Names inside braces in ReportExportName are collected, e.g. "{No}-{Date}" gives
                 // "No" and "Date"; empty braces are skipped, a '{' with no closing '}' adds
@@ -237,8 +237,7 @@ namespace QuavaLix.ExtensionComponents
                         stringBuilder.Append(c);
                     }
                 }
-                // The export name is taken from the first data row only, and this line needs
-                // ReportData to have at least one row.
+                // The export name is taken from the first data row only.
                 item.row = ReportData.Rows[0];
                 fieldNames.ForEach(item.BuildExportName);
                 // BuildExportName works on item, and exportName is then read back from
@@ -248,9 +247,9 @@ namespace QuavaLix.ExtensionComponents
             }
             else
             {
-                // With no export pattern the name falls back to ReportType, or to the report title
-                // when that is blank, and ExportParameterValue is appended behind a separator when
-                // it is set.
+                // With no export pattern, or no data row to fill it from, the name falls back to
+                // ReportType, or to the report title when that is blank, and ExportParameterValue is
+                // appended behind a separator when it is set.
                 exportName = string.IsNullOrWhiteSpace(ReportType) ? GridReport.Title : ReportType;
                 if (!string.IsNullOrWhiteSpace(ExportParameterValue))
                 {

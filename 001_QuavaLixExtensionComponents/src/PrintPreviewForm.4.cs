@@ -44,10 +44,10 @@ namespace QuavaLix.ExtensionComponents
         /// <param name="o"></param>
         private void DrawRowNumber(object e, DataGridViewRowPostPaintEventArgs o)
         {
-            // The rectangle spans the row from its left edge, and right alignment pushes the
-            // number to about 4 pixels short of the grid's width.
+            // The rectangle is the row's header cell, and right alignment puts the number about 4
+            // pixels short of the header's right edge.
             Rectangle rectangle = new Rectangle(o.RowBounds.Location.X,
-             o.RowBounds.Location.Y, (ReportGrid.Width) - 4, o.RowBounds.Height);
+             o.RowBounds.Location.Y, (ReportGrid.RowHeadersWidth) - 4, o.RowBounds.Height);
             TextRenderer.DrawText(o.Graphics,
                 (o.RowIndex + 1).ToString(),
                 ReportGrid.RowHeadersDefaultCellStyle.Font,

@@ -279,7 +279,12 @@ namespace QuavaLix.ExtensionComponents
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                // A failure here leaves the printer list or the mouse handlers part set up, so it
+                // is reported.
+                ShowMessage(GetExceptionMessage(ex));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -307,9 +312,8 @@ namespace QuavaLix.ExtensionComponents
             DataTable table = new DataTable();
             try
             {
-                var adapter = new SqlDataAdapter((string)GetResourceString(5208), connectionString);
-                FillTable(adapter, table);
-                adapter.Dispose();
+                using (var adapter = new SqlDataAdapter((string)GetResourceString(5208), connectionString))
+                    FillTable(adapter, table);
             }
             catch (Exception ex)
             {

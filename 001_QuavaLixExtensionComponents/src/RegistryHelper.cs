@@ -24,7 +24,8 @@ namespace QuavaLix.ExtensionComponents
             {
                 string file = "";
                 //想要注册的后缀名
-                if (Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("cmonodesignfile", RegistryKeyPermissionCheck.ReadSubTree) != null)
+                using RegistryKey existing = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("cmonodesignfile", RegistryKeyPermissionCheck.ReadSubTree);
+                if (existing != null)
                 {
                     // An existing "cmonodesignfile" key counts as already registered, so the icon
                     // and command paths are never refreshed if the install folder moves.
@@ -34,19 +35,19 @@ namespace QuavaLix.ExtensionComponents
 
                 // CreateSubKey under HKEY_CLASSES_ROOT usually needs administrator rights; any
                 // failure is swallowed by the empty catch.
-                RegistryKey key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("cmonodesignfile", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("cmonodesignfile", RegistryKeyPermissionCheck.ReadWriteSubTree);
                 key?.SetValue(string.Empty, "cmonodesignfile");                      //右击名称
                 key?.SetValue("BrowserFlags", String.Empty);
 
-                RegistryKey nodeSubKey = key?.CreateSubKey("DefaultIcon", RegistryKeyPermissionCheck.ReadWriteSubTree);//设置菜单左侧图标路径
+                using RegistryKey nodeSubKey = key?.CreateSubKey("DefaultIcon", RegistryKeyPermissionCheck.ReadWriteSubTree);//设置菜单左侧图标路径
                 nodeSubKey?.SetValue(string.Empty, file);
 
-                RegistryKey shellKey = key?.CreateSubKey("shell", RegistryKeyPermissionCheck.ReadWriteSubTree);
-                RegistryKey subKey = shellKey?.CreateSubKey("open", RegistryKeyPermissionCheck.ReadWriteSubTree);
-                RegistryKey commandKey = subKey?.CreateSubKey("command");
-                // Quoting the path keeps a base directory with spaces from splitting the command;
-                // the document path replaces %1 after "/page=".
-                commandKey?.SetValue(string.Empty, "\"" + file + "\" /page=%1");// 必须带引号
+                using RegistryKey shellKey = key?.CreateSubKey("shell", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey subKey = shellKey?.CreateSubKey("open", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey commandKey = subKey?.CreateSubKey("command");
+                // Quoting both paths keeps a base directory or a document folder with spaces from
+                // splitting the command; the document path replaces %1 after "/page=".
+                commandKey?.SetValue(string.Empty, "\"" + file + "\" /page=\"%1\"");// 必须带引号
             }
             catch { }
         }
@@ -159,7 +160,7 @@ namespace QuavaLix.ExtensionComponents
             {
                 // HKLM Run applies to all users, and opening it for writing needs administrator
                 // rights; without them the catch hides the failure.
-                RegistryKey reg = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey reg = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", RegistryKeyPermissionCheck.ReadWriteSubTree);
                 if (reg == null)
                 {
                     return;

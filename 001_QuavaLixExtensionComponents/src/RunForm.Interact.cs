@@ -9,10 +9,9 @@ namespace QuavaLix.ExtensionComponents
         /// </summary>
         private void OnSocketOpen(IWebSocketConnection e)
         {
+            // An error ends only this client's connection; the server goes on serving the others.
             e.OnError = exception =>
             {
-                NotifyIconHelper.Stop();
-                Environment.Exit(0);
             };
             e.OnClose = () =>
             {

@@ -48,7 +48,8 @@ namespace QuavaLix.ExtensionComponents
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message);
+                // The program is hidden, so a server that cannot start is told in a message box.
+                MessageBox.Show(e.Message);
             }
         }
 
@@ -182,7 +183,7 @@ namespace QuavaLix.ExtensionComponents
                                 var dr = drs[j];
                                 d.ImportRow(dr);
                             }
-                            new PrintPreviewForm(listName, qxcs, arg, url, d, reportList, token, queryDate, userInfo, priceInfo, strText, staticRemark, arg == values.LastOrDefault() ? socket : null, true).InitPrintView();
+                            new PrintPreviewForm(listName, qxcs, arg, url, d, reportList, token, queryDate, userInfo, priceInfo, strText, staticRemark, i == values.Length - 1 ? socket : null, true).InitPrintView();
                         }
                         return;
                     }

@@ -170,6 +170,15 @@ namespace QuavaLix.Tests
             OnUi(() => Field<ContextMenu>(form, "ActionMenu").MenuItems[1].PerformClick());
             Assert.True(File.Exists("RT6358V16376"));
             File.Delete("RT6358V16376");
+
+            // With no data row to fill the pattern from, the name falls back to the report type.
+            message = Message("[]");
+            message["reportExportName"] = "{No}-x";
+            message["reportType"] = "RT";
+            form = Open(message);
+            OnUi(() => Field<ContextMenu>(form, "ActionMenu").MenuItems[1].PerformClick());
+            Assert.True(File.Exists("RT6358V16376"));
+            File.Delete("RT6358V16376");
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace QuavaLix.Tests
             Assert.False(File.Exists(Path.Combine(dir, "options.json")));
             Assert.False(File.Exists(Path.Combine(dir, "printsetting.json")));
             using (RegistryKey command = Registry.ClassesRoot.OpenSubKey(@"cmonodesignfile\shell\open\command"))
-                Assert.Equal("\"" + Path.Combine(dir, "FormDesigner.exe") + "\" /page=%1", command?.GetValue(string.Empty));
+                Assert.Equal("\"" + Path.Combine(dir, "FormDesigner.exe") + "\" /page=\"%1\"", command?.GetValue(string.Empty));
             using (RegistryKey run = Registry.LocalMachine.OpenSubKey(RunKey))
                 Assert.Null(run.GetValue("CMOnlineDesigner"));
         }

@@ -2,6 +2,8 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
 using System.Windows.Forms;
 using FormDesign;
 using Newtonsoft.Json.Linq;
@@ -75,6 +77,15 @@ namespace QuavaLix.Tests
         [Fact]
         public void MessageWithoutStatusOpensTheTestWindow()
         {
+            // A page that drops its connection without the closing handshake ends only that
+            // connection: the next message is still served.
+            using (var client = new TcpClient("127.0.0.1", 8181))
+            {
+                byte[] upgrade = Encoding.ASCII.GetBytes("GET / HTTP/1.1\r\nHost: 127.0.0.1:8181\r\nUpgrade: websocket\r\nConnection: Upgrade\r\n"
+                    + "Sec-WebSocket-Key: dGhlIHNhbXBsZSBub25jZQ==\r\nSec-WebSocket-Version: 13\r\n\r\n");
+                client.GetStream().Write(upgrade, 0, upgrade.Length);
+                client.GetStream().Read(new byte[1024], 0, 1024);
+            }
             Send("{\"dt\":[]}", () => Application.OpenForms.OfType<TestForm>().Any(f => f.Visible));
             OnUi(() => Application.OpenForms.OfType<TestForm>().ToList().ForEach(f => f.Close()));
         }
