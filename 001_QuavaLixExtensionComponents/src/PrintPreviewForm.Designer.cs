@@ -79,14 +79,14 @@ namespace QuavaLix.ExtensionComponents
             this.SettingsGroup.Size = new System.Drawing.Size(560, 170);
             this.SettingsGroup.TabIndex = 10;
             this.SettingsGroup.TabStop = false;
-            this.SettingsGroup.Text = (string)GetResourceString(6776);
+            this.SettingsGroup.Text = GetResourceString(6776);
             this.SettingsGroup.Visible = false;
             // 
             // ZoomOutButton
             // 
             this.ZoomOutButton.Location = new System.Drawing.Point(441, 129);
-            this.ZoomOutButton.Name = (string)GetResourceString(6794);
-            this.ZoomOutButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject((string)GetResourceString(6816))));
+            this.ZoomOutButton.Name = GetResourceString(6794);
+            this.ZoomOutButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(6816))));
             this.ZoomOutButton.Size = new System.Drawing.Size(89, 27);
             this.ZoomOutButton.TabIndex = 13;
             this.ZoomOutButton.ClickEvent += new System.EventHandler(this.HideToolsPanel);
@@ -114,7 +114,7 @@ namespace QuavaLix.ExtensionComponents
             this.FilterTextBox.Location = new System.Drawing.Point(140, 64);
             this.FilterTextBox.MaxLength = 5;
             this.FilterTextBox.Multiline = true;
-            this.FilterTextBox.Name = (string)GetResourceString(7004);
+            this.FilterTextBox.Name = GetResourceString(7004);
             this.FilterTextBox.Size = new System.Drawing.Size(100, 25);
             this.FilterTextBox.TabIndex = 2;
             // 
@@ -163,7 +163,7 @@ namespace QuavaLix.ExtensionComponents
             this.StatusLabel.Location = new System.Drawing.Point(0, 0);
             this.StatusLabel.MaximumSize = new System.Drawing.Size(1000, 1);
             this.StatusLabel.MinimumSize = new System.Drawing.Size(10, 1);
-            this.StatusLabel.Name = (string)GetResourceString(7230);
+            this.StatusLabel.Name = GetResourceString(7230);
             this.StatusLabel.Size = new System.Drawing.Size(199, 1);
             this.StatusLabel.TabIndex = 15;
             // 
@@ -201,7 +201,7 @@ namespace QuavaLix.ExtensionComponents
             // 
             // ValueColumn
             // 
-            this.ValueColumn.DataPropertyName = (string)GetResourceString(7282);
+            this.ValueColumn.DataPropertyName = GetResourceString(7282);
             dataGridViewCellStyle3.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             this.ValueColumn.DefaultCellStyle = dataGridViewCellStyle3;
             this.ValueColumn.HeaderText = "公用";
@@ -215,8 +215,8 @@ namespace QuavaLix.ExtensionComponents
             this.ImageManager.Enabled = true;
             this.ImageManager.Location = new System.Drawing.Point(336, 235);
             this.ImageManager.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
-            this.ImageManager.Name = (string)GetResourceString(7336);
-            this.ImageManager.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject((string)GetResourceString(7364))));
+            this.ImageManager.Name = GetResourceString(7336);
+            this.ImageManager.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(7364))));
             this.ImageManager.Size = new System.Drawing.Size(24, 24);
             this.ImageManager.TabIndex = 16;
             // 
@@ -234,8 +234,8 @@ namespace QuavaLix.ExtensionComponents
             // 
             this.NotifyButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.NotifyButton.Location = new System.Drawing.Point(1194, 10);
-            this.NotifyButton.Name = (string)GetResourceString(7496);
-            this.NotifyButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject((string)GetResourceString(7522))));
+            this.NotifyButton.Name = GetResourceString(7496);
+            this.NotifyButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(7522))));
             this.NotifyButton.Size = new System.Drawing.Size(27, 27);
             this.NotifyButton.TabIndex = 11;
             this.NotifyButton.ClickEvent += new System.EventHandler(this.OnNotifyButtonClick);
@@ -243,24 +243,24 @@ namespace QuavaLix.ExtensionComponents
             // PrinterCombo
             // 
             this.PrinterCombo.Location = new System.Drawing.Point(976, 10);
-            this.PrinterCombo.Name = (string)GetResourceString(7566);
-            this.PrinterCombo.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject((string)GetResourceString(7598))));
+            this.PrinterCombo.Name = GetResourceString(7566);
+            this.PrinterCombo.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(7598))));
             this.PrinterCombo.Size = new System.Drawing.Size(130, 25);
             this.PrinterCombo.TabIndex = 18;
             // 
             // FlatEditBox
             // 
             this.FlatEditBox.Location = new System.Drawing.Point(555, 10);
-            this.FlatEditBox.Name = (string)GetResourceString(7648);
-            this.FlatEditBox.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject((string)GetResourceString(7666))));
+            this.FlatEditBox.Name = GetResourceString(7648);
+            this.FlatEditBox.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(7666))));
             this.FlatEditBox.Size = new System.Drawing.Size(57, 25);
             this.FlatEditBox.TabIndex = 13;
             // 
             // ZoomComboBox
             // 
             this.ZoomComboBox.Location = new System.Drawing.Point(375, 10);
-            this.ZoomComboBox.Name = (string)GetResourceString(7702);
-            this.ZoomComboBox.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject((string)GetResourceString(7720))));
+            this.ZoomComboBox.Name = GetResourceString(7702);
+            this.ZoomComboBox.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(7720))));
             this.ZoomComboBox.Size = new System.Drawing.Size(96, 25);
             this.ZoomComboBox.TabIndex = 12;
             this.ZoomComboBox.ClickEvent += new System.EventHandler(this.AnimateViewerZoom);
@@ -288,8 +288,8 @@ namespace QuavaLix.ExtensionComponents
             // PreviousPageButton
             // 
             this.PreviousPageButton.Location = new System.Drawing.Point(477, 10);
-            this.PreviousPageButton.Name = (string)GetResourceString(7900);
-            this.PreviousPageButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject((string)GetResourceString(7934))));
+            this.PreviousPageButton.Name = GetResourceString(7900);
+            this.PreviousPageButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(7934))));
             this.PreviousPageButton.Size = new System.Drawing.Size(33, 27);
             this.PreviousPageButton.TabIndex = 11;
             this.PreviousPageButton.Tag = GetResourceString(830);
@@ -308,8 +308,8 @@ namespace QuavaLix.ExtensionComponents
             // MenuButton
             // 
             this.MenuButton.Location = new System.Drawing.Point(885, 10);
-            this.MenuButton.Name = (string)GetResourceString(8052);
-            this.MenuButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject((string)GetResourceString(8074))));
+            this.MenuButton.Name = GetResourceString(8052);
+            this.MenuButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(8074))));
             this.MenuButton.Size = new System.Drawing.Size(85, 27);
             this.MenuButton.TabIndex = 11;
             this.MenuButton.ClickEvent += new System.EventHandler(this.OnMenuButtonClick);
@@ -327,8 +327,8 @@ namespace QuavaLix.ExtensionComponents
             // ToolsButton
             // 
             this.ToolsButton.Location = new System.Drawing.Point(624, 10);
-            this.ToolsButton.Name = (string)GetResourceString(8180);
-            this.ToolsButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject((string)GetResourceString(8210))));
+            this.ToolsButton.Name = GetResourceString(8180);
+            this.ToolsButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(8210))));
             this.ToolsButton.Size = new System.Drawing.Size(130, 27);
             this.ToolsButton.TabIndex = 11;
             this.ToolsButton.ClickEvent += new System.EventHandler(this.ShowToolsPanel);

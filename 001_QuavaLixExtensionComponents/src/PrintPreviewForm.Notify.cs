@@ -36,7 +36,7 @@ namespace QuavaLix.ExtensionComponents
                     StorageCredentials<string, string, string> credentials = new StorageCredentials<string, string, string>(ListName, QxcsValue, ExportParameterValue);
                     // Timeout is 100000 ms; the cast throws if the reply is not a JSON object,
                     // which the catch absorbs.
-                    JObject result = (JObject)PostJson(url, AccessToken, JsonConvert.SerializeObject(credentials), 100000, false);
+                    JObject result = PostJson(url, AccessToken, JsonConvert.SerializeObject(credentials), 100000, false);
 
                     JToken code = result[GetResourceString(6540)];
                     // Only a code of exactly 200 counts as success; a missing code is treated as
@@ -99,7 +99,7 @@ namespace QuavaLix.ExtensionComponents
                 {
                     string url = BaseUrl + GetResourceString(8352);
                     StorageCredentials<string, string, string> credentials = new StorageCredentials<string, string, string>(ListName, QxcsValue, ExportParameterValue);
-                    JObject result = (JObject)PostJson(url, AccessToken, JsonConvert.SerializeObject(credentials), 100000, false);
+                    JObject result = PostJson(url, AccessToken, JsonConvert.SerializeObject(credentials), 100000, false);
 
                     JToken code = result[GetResourceString(6540)];
                     if (code != null && code.Value<int>() == 200)

@@ -85,7 +85,7 @@ namespace QuavaLix.ExtensionComponents
 
         void OnDesignReportClick(object sender, EventArgs e)
         {
-            string fileName = (string)GetTemplateFileName(ReportParams);
+            string fileName = GetTemplateFileName(ReportParams);
             if (string.IsNullOrWhiteSpace(fileName))
             {
                 return;
@@ -97,7 +97,7 @@ namespace QuavaLix.ExtensionComponents
                 // here.
                 string templateName = fileName.IndexOf('.') != -1 ? fileName.Substring(0, fileName.IndexOf('.')) : string.Empty;
                 if (string.IsNullOrWhiteSpace(templateName)
-                    || ((IEnumerable<string>)GetLockedTemplateNames(ReportParams)).Contains(templateName))
+                    || GetLockedTemplateNames(ReportParams).Contains(templateName))
                 {
                     MessageBox.Show(GetResourceString(6320), GetResourceString(5088), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
@@ -145,11 +145,11 @@ namespace QuavaLix.ExtensionComponents
             DisplayTextFilter filter = new DisplayTextFilter();
             // Text boxes driven by a display script are left alone so the script keeps control of
             // their text.
-            if (!string.IsNullOrWhiteSpace((string)GetTextBoxDisplayScript(textBox)))
+            if (!string.IsNullOrWhiteSpace(GetTextBoxDisplayScript(textBox)))
             {
                 return;
             }
-            string name = (string)GetTextBoxName(textBox);
+            string name = GetTextBoxName(textBox);
             // A box named in DisplayNameMap never gets company placeholders; only three particular
             // names take the mapped display name, and a blank mapping leaves the box unchanged.
             if (!string.IsNullOrWhiteSpace(name) && DisplayNameMap != null && DisplayNameMap.ContainsKey(name))
@@ -166,7 +166,7 @@ namespace QuavaLix.ExtensionComponents
                 return;
             }
 
-            filter.displayText = (string)GetTextBoxDisplayText(textBox);
+            filter.displayText = GetTextBoxDisplayText(textBox);
             if (string.IsNullOrWhiteSpace(filter.displayText))
             {
                 return;

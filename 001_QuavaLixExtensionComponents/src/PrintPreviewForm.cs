@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
@@ -91,20 +90,20 @@ namespace QuavaLix.ExtensionComponents
         {
             // The decryption key is read from resources before LoadReport runs, since LoadReport
             // needs it.
-            this.cipherKey = (string)GetResourceString(924);
+            this.cipherKey = GetResourceString(924);
             this.ReportFields = new string[]
             {
-                (string)GetResourceString(4396), (string)GetResourceString(4414), (string)GetResourceString(4428), (string)GetResourceString(4442),
-                (string)GetResourceString(4460), (string)GetResourceString(4478), (string)GetResourceString(4498), (string)GetResourceString(4516)
+                GetResourceString(4396), GetResourceString(4414), GetResourceString(4428), GetResourceString(4442),
+                GetResourceString(4460), GetResourceString(4478), GetResourceString(4498), GetResourceString(4516)
             };
             this.ReportExportName = string.Empty;
             this.ReportType = string.Empty;
             this.ColumnNames = new string[]
             {
-                (string)GetResourceString(4534), (string)GetResourceString(4544), (string)GetResourceString(4554), (string)GetResourceString(4564),
-                (string)GetResourceString(4576), (string)GetResourceString(4588), (string)GetResourceString(4600), (string)GetResourceString(4612),
-                (string)GetResourceString(4624), (string)GetResourceString(4636), (string)GetResourceString(4648), (string)GetResourceString(4660),
-                (string)GetResourceString(4684), (string)GetResourceString(4710)
+                GetResourceString(4534), GetResourceString(4544), GetResourceString(4554), GetResourceString(4564),
+                GetResourceString(4576), GetResourceString(4588), GetResourceString(4600), GetResourceString(4612),
+                GetResourceString(4624), GetResourceString(4636), GetResourceString(4648), GetResourceString(4660),
+                GetResourceString(4684), GetResourceString(4710)
             };
 
             this.ListName = listName;
@@ -138,10 +137,10 @@ namespace QuavaLix.ExtensionComponents
                 // The incoming bytes are first read as UTF-8 text and decrypted with the key from
                 // the constructor; the Base64 form of the same bytes is tried only if that yields
                 // blank text.
-                string strText = (string)RsaDecrypt(GetEncodedString(GetUtf8Encoding(), e), this.cipherKey);
+                string strText = RsaDecrypt(GetEncodedString(GetUtf8Encoding(), e), this.cipherKey);
                 if (IsNullOrBlank(strText))
                 {
-                    strText = (string)RsaDecrypt(ToBase64(e), this.cipherKey);
+                    strText = RsaDecrypt(ToBase64(e), this.cipherKey);
                 }
                 // Blank text, or text without the expected prefix, is not treated as JSON. The
                 // decrypted text becomes the connection string as it stands, permissions stay
@@ -159,7 +158,7 @@ namespace QuavaLix.ExtensionComponents
                     return;
                 }
 
-                JObject json = (JObject)ParseJson(strText);
+                JObject json = ParseJson(strText);
                 var bmxx = (JObject)GetJsonProperty(json, GetResourceString(4766));
                 // Only the first report page is consulted, and only as a fallback; an empty list
                 // gives null here.
@@ -210,8 +209,8 @@ namespace QuavaLix.ExtensionComponents
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BuildMenus()
         {
-            MenuItem uploadItem = new MenuItem((string)GetResourceString(5096), new System.EventHandler(UploadReport));
-            MenuItem refreshItem = new MenuItem((string)GetResourceString(5114), new System.EventHandler(RefreshReportView));
+            MenuItem uploadItem = new MenuItem(GetResourceString(5096), new System.EventHandler(UploadReport));
+            MenuItem refreshItem = new MenuItem(GetResourceString(5114), new System.EventHandler(RefreshReportView));
             // Refresh stays in the menu but is hidden for anyone who fails the system-user test
             // used in LoadReport.
             if (this.UserInfo == null || AreStringsDifferent(GetJsonProperty(this.UserInfo, GetResourceString(4740))?.ToObject<string>(), GetResourceString(4754)))
@@ -220,13 +219,13 @@ namespace QuavaLix.ExtensionComponents
             }
             this.GridContextMenu = new System.Windows.Forms.ContextMenu(new MenuItem[] { uploadItem, refreshItem });
 
-            MenuItem menu1 = new MenuItem((string)GetResourceString(5128), new System.EventHandler(OnExportRequested));
+            MenuItem menu1 = new MenuItem(GetResourceString(5128), new System.EventHandler(OnExportRequested));
             // All three export items share one handler; the tags 0, 1 and 2 tell it which item was
             // clicked.
             SetMenuTag(menu1, 0);
-            MenuItem menu2 = new MenuItem((string)GetResourceString(5146), new System.EventHandler(OnExportRequested));
+            MenuItem menu2 = new MenuItem(GetResourceString(5146), new System.EventHandler(OnExportRequested));
             SetMenuTag(menu2, 1);
-            MenuItem menu3 = new MenuItem((string)GetResourceString(5160), new System.EventHandler(OnExportRequested));
+            MenuItem menu3 = new MenuItem(GetResourceString(5160), new System.EventHandler(OnExportRequested));
             SetMenuTag(menu3, 2);
             this.ActionMenu = new System.Windows.Forms.ContextMenu(new MenuItem[] { menu1, menu2, menu3 });
 
@@ -240,7 +239,7 @@ namespace QuavaLix.ExtensionComponents
                 return;
             }
 
-            MenuItem extraItem = new MenuItem((string)GetResourceString(5172), new System.EventHandler(OnDesignReportClick));
+            MenuItem extraItem = new MenuItem(GetResourceString(5172), new System.EventHandler(OnDesignReportClick));
             this.EmptyMenu = new System.Windows.Forms.ContextMenu();
             AddMenuItem(GetMenuItems(this.EmptyMenu), extraItem);
         }
@@ -250,7 +249,7 @@ namespace QuavaLix.ExtensionComponents
         {
             try
             {
-                string[] printers = ((IEnumerable)GetInstalledPrinters()).OfType<string>().ToArray();
+                string[] printers = GetInstalledPrinters().OfType<string>().ToArray();
                 string[] distinctPrinters = new string[printers.Length];
                 for (int i = 0; i < printers.Length; i++)
                 {
@@ -296,7 +295,7 @@ namespace QuavaLix.ExtensionComponents
                 return;
             }
 
-            string connectionString = (string)GetConnectionString(this.ReportParams);
+            string connectionString = GetConnectionString(this.ReportParams);
             // A connection string in ODBC form is cut to the text after the first separator and
             // trimmed of spaces and semicolons, because SqlDataAdapter does not accept the driver
             // prefix. For "A<sep>B;" this gives "B". The step assumes a one-character separator.
@@ -305,14 +304,14 @@ namespace QuavaLix.ExtensionComponents
                 int index = IndexOfText(connectionString, GetResourceString(4784));
                 if (index != -1)
                 {
-                    connectionString = (string)TrimChars(SubstringFrom(connectionString, index + 1), new char[] { ' ', ';' });
+                    connectionString = TrimChars(SubstringFrom(connectionString, index + 1), new char[] { ' ', ';' });
                 }
             }
 
             DataTable table = new DataTable();
             try
             {
-                using (var adapter = new SqlDataAdapter((string)GetResourceString(5208), connectionString))
+                using (var adapter = new SqlDataAdapter(GetResourceString(5208), connectionString))
                     FillTable(adapter, table);
             }
             catch (Exception ex)
@@ -327,7 +326,7 @@ namespace QuavaLix.ExtensionComponents
             }
 
             // Only the first row is used; any others are ignored.
-            var row = (DataRow)GetRowAt(table.Rows, 0);
+            var row = GetRowAt(table.Rows, 0);
             var companyInfo = new ReportDesign.CompanyInfo();
             // A non-string value, such as DBNull, becomes an empty string. These columns use the
             // same resource ids as ReportFields.

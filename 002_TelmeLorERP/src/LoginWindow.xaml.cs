@@ -21,11 +21,11 @@ namespace TelmeLor.ERP
 
         public LoginWindow()
         {
-            CurrentWindow = (Window)this;
+            CurrentWindow = this;
             InitializeComponent();
             this.ShowTestVersionPrompt();
             this.LoadLoginInfo();
-            this.DataContext = (object)new LoginViewModel();
+            this.DataContext = new LoginViewModel();
             this.MouseDown += new MouseButtonEventHandler(this.Window_MouseDown);
             this.InitCefSettings();
         }
@@ -42,7 +42,7 @@ namespace TelmeLor.ERP
                 string str = GetFileName();
                 if (!string.IsNullOrWhiteSpace(str))
                 {
-                    JObject jobject = (JObject)JObject.Parse(File.ReadAllText(str));
+                    JObject jobject = JObject.Parse(File.ReadAllText(str));
                     this.UserName.Text = jobject["User"].Value<string>();
                     bool isChecked = jobject["Checked"].Value<bool>();
                     this.UserChecked.IsChecked = new bool?(isChecked);
@@ -88,7 +88,7 @@ namespace TelmeLor.ERP
             cefSettings.CefCommandLineArgs["lang"] = "zh-CN";
             cefSettings.CefCommandLineArgs.Add("disable-gpu", "1");
             cefSettings.CefCommandLineArgs.Add("locales-dir-path", str);
-            Cef.Initialize((CefSettingsBase)cefSettings);
+            Cef.Initialize(cefSettings);
         }
 
         // Clears the browser's own cache; the login and version files beside it in cache/ stay.
@@ -108,7 +108,7 @@ namespace TelmeLor.ERP
         private void Login_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return)
-                this.LoginBtn_Click((object)null, (RoutedEventArgs)null);
+                this.LoginBtn_Click(null, null);
         }
 
         private void LoginBtn_Click(object sender, RoutedEventArgs e)
@@ -117,18 +117,18 @@ namespace TelmeLor.ERP
             string str1 = UserPassword.Password;
             if (string.IsNullOrWhiteSpace(text))
             {
-                Prompt.Content = (object)"用户名不能为空";
+                Prompt.Content = "用户名不能为空";
                 return;
             }
             if (string.IsNullOrWhiteSpace(str1))
             {
-                Prompt.Content = (object)"密码不能为空";
+                Prompt.Content = "密码不能为空";
                 return;
             }
             this.LoginBtn.IsEnabled = false;
-            Prompt.Content = (object) "请求中…";
+            Prompt.Content = "请求中…";
             string password = RsaCrypt.RSAEncrypt(str1, "RSA_PUBLIC_KEY_PLACEHOLDER");
-            JObject jobject = (JObject) HttpUtil.Request("http://203.0.113.10:81/up/Api/Login", (object) new
+            JObject jobject = HttpUtil.Request("http://203.0.113.10:81/up/Api/Login", new
             {
                 UserName = text,
                 PassWord = password
@@ -145,7 +145,7 @@ namespace TelmeLor.ERP
                     MessageBoxImage.Hand, MessageBoxResult.None);
             }
             this.LoginBtn.IsEnabled = true;
-            Prompt.Content = (object)string.Empty;
+            Prompt.Content = string.Empty;
         }
 
         private void CacheLoginInfo(string user, string password, bool isSaved)
@@ -230,7 +230,7 @@ namespace TelmeLor.ERP
                 if (File.Exists(str))
                 {
                     this.TestVersionPrompt.Content =
-                        (object) ((JObject) JObject.Parse(File.ReadAllText(str))).Value<string>((object) "Content");
+                        JObject.Parse(File.ReadAllText(str)).Value<string>("Content");
                 }
                 else
                 {
@@ -241,7 +241,7 @@ namespace TelmeLor.ERP
                         {
                             Content = "稳定版本"
                         });
-                        this.TestVersionPrompt.Content = (object) "稳定版本";
+                        this.TestVersionPrompt.Content = "稳定版本";
                         byte[] bytes = Encoding.UTF8.GetBytes(json);
                         fileStream.Write(bytes, 0, bytes.Length);
                         fileStream.Flush();
@@ -255,7 +255,7 @@ namespace TelmeLor.ERP
             }
             catch
             {
-                this.TestVersionPrompt.Content = (object) "稳定版本";
+                this.TestVersionPrompt.Content = "稳定版本";
             }
         }
 

@@ -37,7 +37,7 @@ namespace TelmeLor.ERP
 
         private static string GetString(int id)
         {
-            return (string)ResourceLookup.ResourceTextReader.GetString(id);
+            return ResourceLookup.ResourceTextReader.GetString(id);
         }
 
         private static string EscapeJsString(string value)

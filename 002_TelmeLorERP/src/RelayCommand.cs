@@ -13,7 +13,7 @@ namespace TelmeLor.ERP
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RelayCommand(Action execute)
-            : this(execute, (Func<bool>)null)
+            : this(execute, null)
         {
         }
 
