@@ -90,12 +90,11 @@ namespace QuavaLix.ExtensionComponents
                     StaticData.PrinterSettings.Add(CurrentPrinterSetting);
                 }
                 CurrentPrinterSetting.ReportName = ReportParams.DefaultRepName;
-                CurrentPrinterSetting.PrinterName = PaperSizeCombo.Text;
+                CurrentPrinterSetting.PrinterName = PrinterCombo.Text;
                 // A box that fails to parse leaves its offset at 0 instead of throwing, so an
-                // empty or bad box resets that offset. The boxes are read as ShowReport fills
-                // them: FilterTextBox holds the right offset, BeginTextBox the down offset.
-                float.TryParse(FilterTextBox.Text, out var fRightOffset);
-                float.TryParse(BeginTextBox.Text, out var fDownOffset);
+                // empty or bad box resets that offset.
+                float.TryParse(RightOffsetTextBox.Text, out var fRightOffset);
+                float.TryParse(DownOffsetTextBox.Text, out var fDownOffset);
                 CurrentPrinterSetting.DownOffset = fDownOffset;
                 CurrentPrinterSetting.RightOffset = fRightOffset;
                 // The whole list is rewritten on every save, not just the current entry, into
@@ -233,9 +232,9 @@ namespace QuavaLix.ExtensionComponents
         {
             // Leaving the mode unchanged avoids redrawing the report when the same choice is
             // picked again.
-            if (StaticData.PriceAmountDisplayMode == PrinterCombo.ListIndex)
+            if (StaticData.PriceAmountDisplayMode == PriceModeCombo.ListIndex)
                 return;
-            StaticData.PriceAmountDisplayMode = PrinterCombo.ListIndex;
+            StaticData.PriceAmountDisplayMode = PriceModeCombo.ListIndex;
             Report report = ReportGrid.CurrentRow?.DataBoundItem as Report;
             if (report != null)
             {

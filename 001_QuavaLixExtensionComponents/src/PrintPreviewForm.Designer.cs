@@ -14,11 +14,11 @@ namespace QuavaLix.ExtensionComponents
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle4 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
             this.SettingsGroup = new System.Windows.Forms.GroupBox();
-            this.ZoomOutButton = new AxXtremeSuiteControls.AxPushButton();
-            this.ZoomInButton = new AxXtremeSuiteControls.AxPushButton();
-            this.PaperSizeCombo = new AxXtremeSuiteControls.AxComboBox();
-            this.FilterTextBox = new System.Windows.Forms.TextBox();
-            this.BeginTextBox = new System.Windows.Forms.TextBox();
+            this.CancelSettingsButton = new AxXtremeSuiteControls.AxPushButton();
+            this.SaveSettingsButton = new AxXtremeSuiteControls.AxPushButton();
+            this.PrinterCombo = new AxXtremeSuiteControls.AxComboBox();
+            this.RightOffsetTextBox = new System.Windows.Forms.TextBox();
+            this.DownOffsetTextBox = new System.Windows.Forms.TextBox();
             this.TitleLabel = new System.Windows.Forms.Label();
             this.NameLabel = new System.Windows.Forms.Label();
             this.CodeLabel = new System.Windows.Forms.Label();
@@ -28,33 +28,33 @@ namespace QuavaLix.ExtensionComponents
             this.ImageManager = new AxXtremeCommandBars.AxImageManager();
             this.PrintViewer = new Axgregn6Lib.AxGRPrintViewer();
             this.NotifyButton = new AxXtremeSuiteControls.AxPushButton();
-            this.PrinterCombo = new AxXtremeSuiteControls.AxComboBox();
+            this.PriceModeCombo = new AxXtremeSuiteControls.AxComboBox();
             this.FlatEditBox = new AxXtremeSuiteControls.AxFlatEdit();
             this.ZoomComboBox = new AxXtremeSuiteControls.AxComboBox();
-            this.CloseButton = new AxXtremeSuiteControls.AxPushButton();
+            this.ZoomOutButton = new AxXtremeSuiteControls.AxPushButton();
             this.NextPageButton = new AxXtremeSuiteControls.AxPushButton();
             this.PreviousPageButton = new AxXtremeSuiteControls.AxPushButton();
+            this.ZoomInButton = new AxXtremeSuiteControls.AxPushButton();
             this.ExportButton = new AxXtremeSuiteControls.AxPushButton();
-            this.MenuButton = new AxXtremeSuiteControls.AxPushButton();
             this.StyleButton = new AxXtremeSuiteControls.AxPushButton();
             this.ToolsButton = new AxXtremeSuiteControls.AxPushButton();
             this.PrintButton = new AxXtremeSuiteControls.AxPushButton();
             this.SettingsGroup.SuspendLayout();
-            this.ZoomOutButton.BeginInit();
-            this.ZoomInButton.BeginInit();
-            this.PaperSizeCombo.BeginInit();
+            this.CancelSettingsButton.BeginInit();
+            this.SaveSettingsButton.BeginInit();
+            this.PrinterCombo.BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.ReportGrid)).BeginInit();
             this.ImageManager.BeginInit();
             this.PrintViewer.BeginInit();
             this.NotifyButton.BeginInit();
-            this.PrinterCombo.BeginInit();
+            this.PriceModeCombo.BeginInit();
             this.FlatEditBox.BeginInit();
             this.ZoomComboBox.BeginInit();
-            this.CloseButton.BeginInit();
+            this.ZoomOutButton.BeginInit();
             this.NextPageButton.BeginInit();
             this.PreviousPageButton.BeginInit();
+            this.ZoomInButton.BeginInit();
             this.ExportButton.BeginInit();
-            this.MenuButton.BeginInit();
             this.StyleButton.BeginInit();
             this.ToolsButton.BeginInit();
             this.PrintButton.BeginInit();
@@ -63,11 +63,11 @@ namespace QuavaLix.ExtensionComponents
             // SettingsGroup
             // 
             this.SettingsGroup.BackColor = System.Drawing.Color.White;
-            this.SettingsGroup.Controls.Add(this.ZoomOutButton);
-            this.SettingsGroup.Controls.Add(this.ZoomInButton);
-            this.SettingsGroup.Controls.Add(this.PaperSizeCombo);
-            this.SettingsGroup.Controls.Add(this.FilterTextBox);
-            this.SettingsGroup.Controls.Add(this.BeginTextBox);
+            this.SettingsGroup.Controls.Add(this.CancelSettingsButton);
+            this.SettingsGroup.Controls.Add(this.SaveSettingsButton);
+            this.SettingsGroup.Controls.Add(this.PrinterCombo);
+            this.SettingsGroup.Controls.Add(this.RightOffsetTextBox);
+            this.SettingsGroup.Controls.Add(this.DownOffsetTextBox);
             this.SettingsGroup.Controls.Add(this.TitleLabel);
             this.SettingsGroup.Controls.Add(this.NameLabel);
             this.SettingsGroup.Controls.Add(this.CodeLabel);
@@ -82,50 +82,50 @@ namespace QuavaLix.ExtensionComponents
             this.SettingsGroup.Text = GetResourceString(6776);
             this.SettingsGroup.Visible = false;
             // 
-            // ZoomOutButton
+            // CancelSettingsButton
             // 
-            this.ZoomOutButton.Location = new System.Drawing.Point(441, 129);
-            this.ZoomOutButton.Name = GetResourceString(6794);
-            this.ZoomOutButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(6816))));
-            this.ZoomOutButton.Size = new System.Drawing.Size(89, 27);
-            this.ZoomOutButton.TabIndex = 13;
-            this.ZoomOutButton.ClickEvent += new System.EventHandler(this.HideToolsPanel);
+            this.CancelSettingsButton.Location = new System.Drawing.Point(441, 129);
+            this.CancelSettingsButton.Name = GetResourceString(6794);
+            this.CancelSettingsButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(6816))));
+            this.CancelSettingsButton.Size = new System.Drawing.Size(89, 27);
+            this.CancelSettingsButton.TabIndex = 13;
+            this.CancelSettingsButton.ClickEvent += new System.EventHandler(this.HideToolsPanel);
             // 
-            // ZoomInButton
+            // SaveSettingsButton
             // 
-            this.ZoomInButton.Location = new System.Drawing.Point(316, 129);
-            this.ZoomInButton.Name = "btnPrintReview";
-            this.ZoomInButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("btnPrintReview.OcxState")));
-            this.ZoomInButton.Size = new System.Drawing.Size(89, 27);
-            this.ZoomInButton.TabIndex = 13;
-            this.ZoomInButton.ClickEvent += new System.EventHandler(this.PrintReport);
+            this.SaveSettingsButton.Location = new System.Drawing.Point(316, 129);
+            this.SaveSettingsButton.Name = "btnPrintReview";
+            this.SaveSettingsButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("btnPrintReview.OcxState")));
+            this.SaveSettingsButton.Size = new System.Drawing.Size(89, 27);
+            this.SaveSettingsButton.TabIndex = 13;
+            this.SaveSettingsButton.ClickEvent += new System.EventHandler(this.PrintReport);
             // 
-            // PaperSizeCombo
+            // PrinterCombo
             // 
-            this.PaperSizeCombo.Location = new System.Drawing.Point(140, 27);
-            this.PaperSizeCombo.Name = "CbxPrinter";
-            this.PaperSizeCombo.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("CbxPrinter.OcxState")));
-            this.PaperSizeCombo.Size = new System.Drawing.Size(390, 25);
-            this.PaperSizeCombo.TabIndex = 12;
-            this.PaperSizeCombo.ClickEvent += new System.EventHandler(this.AnimateViewerZoom);
+            this.PrinterCombo.Location = new System.Drawing.Point(140, 27);
+            this.PrinterCombo.Name = "CbxPrinter";
+            this.PrinterCombo.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("CbxPrinter.OcxState")));
+            this.PrinterCombo.Size = new System.Drawing.Size(390, 25);
+            this.PrinterCombo.TabIndex = 12;
+            this.PrinterCombo.ClickEvent += new System.EventHandler(this.AnimateViewerZoom);
             // 
-            // FilterTextBox
+            // RightOffsetTextBox
             // 
-            this.FilterTextBox.Location = new System.Drawing.Point(140, 64);
-            this.FilterTextBox.MaxLength = 5;
-            this.FilterTextBox.Multiline = true;
-            this.FilterTextBox.Name = GetResourceString(7004);
-            this.FilterTextBox.Size = new System.Drawing.Size(100, 25);
-            this.FilterTextBox.TabIndex = 2;
+            this.RightOffsetTextBox.Location = new System.Drawing.Point(140, 64);
+            this.RightOffsetTextBox.MaxLength = 5;
+            this.RightOffsetTextBox.Multiline = true;
+            this.RightOffsetTextBox.Name = GetResourceString(7004);
+            this.RightOffsetTextBox.Size = new System.Drawing.Size(100, 25);
+            this.RightOffsetTextBox.TabIndex = 2;
             // 
-            // BeginTextBox
+            // DownOffsetTextBox
             // 
-            this.BeginTextBox.Location = new System.Drawing.Point(140, 99);
-            this.BeginTextBox.MaxLength = 5;
-            this.BeginTextBox.Multiline = true;
-            this.BeginTextBox.Name = "txtBegin";
-            this.BeginTextBox.Size = new System.Drawing.Size(100, 25);
-            this.BeginTextBox.TabIndex = 2;
+            this.DownOffsetTextBox.Location = new System.Drawing.Point(140, 99);
+            this.DownOffsetTextBox.MaxLength = 5;
+            this.DownOffsetTextBox.Multiline = true;
+            this.DownOffsetTextBox.Name = "txtBegin";
+            this.DownOffsetTextBox.Size = new System.Drawing.Size(100, 25);
+            this.DownOffsetTextBox.TabIndex = 2;
             // 
             // TitleLabel
             // 
@@ -240,13 +240,13 @@ namespace QuavaLix.ExtensionComponents
             this.NotifyButton.TabIndex = 11;
             this.NotifyButton.ClickEvent += new System.EventHandler(this.OnNotifyButtonClick);
             // 
-            // PrinterCombo
+            // PriceModeCombo
             // 
-            this.PrinterCombo.Location = new System.Drawing.Point(976, 10);
-            this.PrinterCombo.Name = GetResourceString(7566);
-            this.PrinterCombo.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(7598))));
-            this.PrinterCombo.Size = new System.Drawing.Size(130, 25);
-            this.PrinterCombo.TabIndex = 18;
+            this.PriceModeCombo.Location = new System.Drawing.Point(976, 10);
+            this.PriceModeCombo.Name = GetResourceString(7566);
+            this.PriceModeCombo.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(7598))));
+            this.PriceModeCombo.Size = new System.Drawing.Size(130, 25);
+            this.PriceModeCombo.TabIndex = 18;
             // 
             // FlatEditBox
             // 
@@ -265,15 +265,15 @@ namespace QuavaLix.ExtensionComponents
             this.ZoomComboBox.TabIndex = 12;
             this.ZoomComboBox.ClickEvent += new System.EventHandler(this.AnimateViewerZoom);
             // 
-            // CloseButton
+            // ZoomOutButton
             // 
-            this.CloseButton.Location = new System.Drawing.Point(336, 10);
-            this.CloseButton.Name = "btnPrevious";
-            this.CloseButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("btnPrevious.OcxState")));
-            this.CloseButton.Size = new System.Drawing.Size(33, 27);
-            this.CloseButton.TabIndex = 11;
-            this.CloseButton.Tag = GetResourceString(796);
-            this.CloseButton.ClickEvent += new System.EventHandler(this.OnZoomChanged);
+            this.ZoomOutButton.Location = new System.Drawing.Point(336, 10);
+            this.ZoomOutButton.Name = "btnPrevious";
+            this.ZoomOutButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("btnPrevious.OcxState")));
+            this.ZoomOutButton.Size = new System.Drawing.Size(33, 27);
+            this.ZoomOutButton.TabIndex = 11;
+            this.ZoomOutButton.Tag = GetResourceString(796);
+            this.ZoomOutButton.ClickEvent += new System.EventHandler(this.OnZoomChanged);
             // 
             // NextPageButton
             // 
@@ -295,24 +295,24 @@ namespace QuavaLix.ExtensionComponents
             this.PreviousPageButton.Tag = GetResourceString(830);
             this.PreviousPageButton.ClickEvent += new System.EventHandler(this.UpdatePageStatus);
             // 
+            // ZoomInButton
+            // 
+            this.ZoomInButton.Location = new System.Drawing.Point(297, 10);
+            this.ZoomInButton.Name = "btnNext";
+            this.ZoomInButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("btnNext.OcxState")));
+            this.ZoomInButton.Size = new System.Drawing.Size(33, 27);
+            this.ZoomInButton.TabIndex = 11;
+            this.ZoomInButton.Tag = GetResourceString(830);
+            this.ZoomInButton.ClickEvent += new System.EventHandler(this.OnZoomChanged);
+            // 
             // ExportButton
             // 
-            this.ExportButton.Location = new System.Drawing.Point(297, 10);
-            this.ExportButton.Name = "btnNext";
-            this.ExportButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("btnNext.OcxState")));
-            this.ExportButton.Size = new System.Drawing.Size(33, 27);
+            this.ExportButton.Location = new System.Drawing.Point(885, 10);
+            this.ExportButton.Name = GetResourceString(8052);
+            this.ExportButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(8074))));
+            this.ExportButton.Size = new System.Drawing.Size(85, 27);
             this.ExportButton.TabIndex = 11;
-            this.ExportButton.Tag = GetResourceString(830);
-            this.ExportButton.ClickEvent += new System.EventHandler(this.OnZoomChanged);
-            // 
-            // MenuButton
-            // 
-            this.MenuButton.Location = new System.Drawing.Point(885, 10);
-            this.MenuButton.Name = GetResourceString(8052);
-            this.MenuButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(8074))));
-            this.MenuButton.Size = new System.Drawing.Size(85, 27);
-            this.MenuButton.TabIndex = 11;
-            this.MenuButton.ClickEvent += new System.EventHandler(this.OnMenuButtonClick);
+            this.ExportButton.ClickEvent += new System.EventHandler(this.OnExportButtonClick);
             // 
             // StyleButton
             // 
@@ -349,17 +349,17 @@ namespace QuavaLix.ExtensionComponents
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(1226, 765);
             this.Controls.Add(this.NotifyButton);
-            this.Controls.Add(this.PrinterCombo);
+            this.Controls.Add(this.PriceModeCombo);
             this.Controls.Add(this.ReportGrid);
             this.Controls.Add(this.ImageManager);
             this.Controls.Add(this.StatusLabel);
             this.Controls.Add(this.FlatEditBox);
             this.Controls.Add(this.ZoomComboBox);
-            this.Controls.Add(this.CloseButton);
+            this.Controls.Add(this.ZoomOutButton);
             this.Controls.Add(this.NextPageButton);
             this.Controls.Add(this.PreviousPageButton);
+            this.Controls.Add(this.ZoomInButton);
             this.Controls.Add(this.ExportButton);
-            this.Controls.Add(this.MenuButton);
             this.Controls.Add(this.StyleButton);
             this.Controls.Add(this.ToolsButton);
             this.Controls.Add(this.PrintButton);
@@ -375,21 +375,21 @@ namespace QuavaLix.ExtensionComponents
             this.TopMost = true;
             this.SettingsGroup.ResumeLayout(false);
             this.SettingsGroup.PerformLayout();
-            this.ZoomOutButton.EndInit();
-            this.ZoomInButton.EndInit();
-            this.PaperSizeCombo.EndInit();
+            this.CancelSettingsButton.EndInit();
+            this.SaveSettingsButton.EndInit();
+            this.PrinterCombo.EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.ReportGrid)).EndInit();
             this.ImageManager.EndInit();
             this.PrintViewer.EndInit();
             this.NotifyButton.EndInit();
-            this.PrinterCombo.EndInit();
+            this.PriceModeCombo.EndInit();
             this.FlatEditBox.EndInit();
             this.ZoomComboBox.EndInit();
-            this.CloseButton.EndInit();
+            this.ZoomOutButton.EndInit();
             this.NextPageButton.EndInit();
             this.PreviousPageButton.EndInit();
+            this.ZoomInButton.EndInit();
             this.ExportButton.EndInit();
-            this.MenuButton.EndInit();
             this.StyleButton.EndInit();
             this.ToolsButton.EndInit();
             this.PrintButton.EndInit();

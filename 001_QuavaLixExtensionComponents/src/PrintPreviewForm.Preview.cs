@@ -19,13 +19,13 @@ namespace QuavaLix.ExtensionComponents
             {
                 ZoomComboBox.AddItem(name);
             }
-            PrinterCombo.AddItem(GetResourceString(5662));
-            PrinterCombo.AddItem(GetResourceString(5684));
-            PrinterCombo.AddItem(GetResourceString(5704));
+            PriceModeCombo.AddItem(GetResourceString(5662));
+            PriceModeCombo.AddItem(GetResourceString(5684));
+            PriceModeCombo.AddItem(GetResourceString(5704));
             // The stored mode is used as a list index, so it must stay within the three items
             // added above.
-            PrinterCombo.ListIndex = StaticData.PriceAmountDisplayMode;
-            PrinterCombo.ClickEvent += new EventHandler(ApplyPriceDisplayMode);
+            PriceModeCombo.ListIndex = StaticData.PriceAmountDisplayMode;
+            PriceModeCombo.ClickEvent += new EventHandler(ApplyPriceDisplayMode);
 
             MaximumSize = new Size(Screen.PrimaryScreen.WorkingArea.Width, Screen.PrimaryScreen.WorkingArea.Height);//全屏显示
             WindowState = FormWindowState.Maximized;
@@ -33,8 +33,8 @@ namespace QuavaLix.ExtensionComponents
             // setting ListIndex here is not wired to it.
             ZoomComboBox.ListIndex = 3;
             AnimateViewerZoom(null, null);
-            FilterTextBox.KeyPress += new KeyPressEventHandler(TxtNum_KeyPress);
-            BeginTextBox.KeyPress += new KeyPressEventHandler(TxtNum_KeyPress);
+            RightOffsetTextBox.KeyPress += new KeyPressEventHandler(TxtNum_KeyPress);
+            DownOffsetTextBox.KeyPress += new KeyPressEventHandler(TxtNum_KeyPress);
 
             // With no pages the grid stays unbound and no report is filled, so the page counter
             // text below is never set.
@@ -179,8 +179,8 @@ namespace QuavaLix.ExtensionComponents
                 // The first allowed printer setting wins; the offset boxes are cleared when none
                 // matches, because the null-conditional gives null text.
                 CurrentPrinterSetting = StaticData.PrinterSettings.FirstOrDefault(IsPrinterAllowed);
-                this.FilterTextBox.Text = CurrentPrinterSetting?.RightOffset.ToString();
-                this.BeginTextBox.Text = CurrentPrinterSetting?.DownOffset.ToString();
+                this.RightOffsetTextBox.Text = CurrentPrinterSetting?.RightOffset.ToString();
+                this.DownOffsetTextBox.Text = CurrentPrinterSetting?.DownOffset.ToString();
 
                 if (CurrentPrinterSetting != null)
                 {
@@ -191,14 +191,14 @@ namespace QuavaLix.ExtensionComponents
                     GridReport.Printer.PrinterName = CurrentPrinterSetting.PrinterName;
                     GridReport.Printer.PrintOffsetX = CurrentPrinterSetting.RightOffset;
                     GridReport.Printer.PrintOffsetY = CurrentPrinterSetting.DownOffset;
-                    PaperSizeCombo.Text = CurrentPrinterSetting.PrinterName;
+                    PrinterCombo.Text = CurrentPrinterSetting.PrinterName;
                 }
                 else
                 {
                     GridReport.Printer.PrintOffsetX = 0d;
                     GridReport.Printer.PrintOffsetY = 0d;
                     var printerName = printDocument.PrinterSettings.PrinterName;
-                    PaperSizeCombo.Text = printerName;
+                    PrinterCombo.Text = printerName;
                     GridReport.Printer.PrinterName = printerName;
                 }
             }

@@ -63,9 +63,9 @@ namespace QuavaLix.ExtensionComponents
             SetViewerToolControlType(PrintViewer, GRToolControlType.grtctHand);
         }
 
-        void OnMenuButtonClick(object sender, EventArgs e)
+        void OnExportButtonClick(object sender, EventArgs e)
         {
-            ActionMenu.Show(this, new Point(MenuButton.Location.X, MenuButton.Location.Y + MenuButton.Height));
+            ActionMenu.Show(this, new Point(ExportButton.Location.X, ExportButton.Location.Y + ExportButton.Height));
         }
 
         void OnViewMenuClick(object sender, EventArgs e)
@@ -75,7 +75,7 @@ namespace QuavaLix.ExtensionComponents
             {
                 return;
             }
-            EmptyMenu.Show(this, new Point(StyleButton.Location.X, MenuButton.Location.Y + MenuButton.Height));
+            EmptyMenu.Show(this, new Point(StyleButton.Location.X, ExportButton.Location.Y + ExportButton.Height));
         }
 
         void OnNotifyButtonClick(object sender, EventArgs e)
@@ -121,7 +121,7 @@ namespace QuavaLix.ExtensionComponents
 
         private void RefreshReportData()
         {
-            FillReportRecords(GridReport, ReportData.Copy(), GetComboListIndex(PrinterCombo));
+            FillReportRecords(GridReport, ReportData.Copy(), GetComboListIndex(PriceModeCombo));
         }
 
         void OnParamRowChanged(object sender, EventArgs e)

@@ -57,27 +57,27 @@ namespace QuavaLix.ExtensionComponents
         private Label TitleLabel;
         private Label NameLabel;
         private Label CodeLabel;
-        private TextBox FilterTextBox;
-        private TextBox BeginTextBox;
+        private TextBox RightOffsetTextBox;
+        private TextBox DownOffsetTextBox;
         private AxXtremeSuiteControls.AxPushButton PrintButton;
-        private AxXtremeSuiteControls.AxPushButton ExportButton;
-        private AxXtremeSuiteControls.AxPushButton CloseButton;
+        private AxXtremeSuiteControls.AxPushButton ZoomInButton;
+        private AxXtremeSuiteControls.AxPushButton ZoomOutButton;
         private AxXtremeSuiteControls.AxComboBox ZoomComboBox;
         private AxXtremeSuiteControls.AxPushButton PreviousPageButton;
         private AxXtremeSuiteControls.AxFlatEdit FlatEditBox;
         private AxXtremeSuiteControls.AxPushButton NextPageButton;
         private AxXtremeSuiteControls.AxPushButton ToolsButton;
         private AxXtremeSuiteControls.AxPushButton StyleButton;
-        private AxXtremeSuiteControls.AxPushButton MenuButton;
-        private AxXtremeSuiteControls.AxComboBox PaperSizeCombo;
-        private AxXtremeSuiteControls.AxPushButton ZoomInButton;
-        private AxXtremeSuiteControls.AxPushButton ZoomOutButton;
+        private AxXtremeSuiteControls.AxPushButton ExportButton;
+        private AxXtremeSuiteControls.AxComboBox PrinterCombo;
+        private AxXtremeSuiteControls.AxPushButton SaveSettingsButton;
+        private AxXtremeSuiteControls.AxPushButton CancelSettingsButton;
         private Axgregn6Lib.AxGRPrintViewer PrintViewer;
         private Label StatusLabel;
         private AxXtremeCommandBars.AxImageManager ImageManager;
         private AxXtremeSuiteControls.AxPushButton NotifyButton;
         private DataGridView ReportGrid;
-        private AxXtremeSuiteControls.AxComboBox PrinterCombo;
+        private AxXtremeSuiteControls.AxComboBox PriceModeCombo;
         private DataGridViewTextBoxColumn ValueColumn;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -262,7 +262,7 @@ namespace QuavaLix.ExtensionComponents
                 }
                 foreach (var printerName in distinctPrinters)
                 {
-                    AddComboItem(this.PaperSizeCombo, printerName);
+                    AddComboItem(this.PrinterCombo, printerName);
                 }
 
                 AddViewerMouseDownHandler(this.PrintViewer, new Axgregn6Lib._IGRPrintViewerEvents_MouseDownEventHandler(this.HideToolsOnViewerMouseDown));

@@ -52,7 +52,7 @@ namespace QuavaLix.Tests
                 Assert.Equal(1, Field<AxGRPrintViewer>(form, "PrintViewer").PageCount);
                 Assert.Equal(1, Field<AxGRPrintViewer>(form, "PrintViewer").CurrentPageNo);
                 Assert.Equal(14, Field<AxComboBox>(form, "ZoomComboBox").Items.Count);
-                Assert.Equal(PrinterSettings.InstalledPrinters.Count, Field<AxComboBox>(form, "PaperSizeCombo").Items.Count);
+                Assert.Equal(PrinterSettings.InstalledPrinters.Count, Field<AxComboBox>(form, "PrinterCombo").Items.Count);
             });
             Assert.Contains("A1\t2", Shown(form));
             Assert.Contains("A2\t3", Shown(form));
@@ -123,9 +123,9 @@ namespace QuavaLix.Tests
             OnUi(() =>
             {
                 Call(form, "ShowToolsPanel", null, null);
-                Field<AxComboBox>(form, "PaperSizeCombo").Text = "PDF";
-                Field<TextBox>(form, "FilterTextBox").Text = "5";
-                Field<TextBox>(form, "BeginTextBox").Text = "7";
+                Field<AxComboBox>(form, "PrinterCombo").Text = "PDF";
+                Field<TextBox>(form, "RightOffsetTextBox").Text = "5";
+                Field<TextBox>(form, "DownOffsetTextBox").Text = "7";
                 Call(form, "PrintReport", null, null);
                 Assert.False(Field<GroupBox>(form, "SettingsGroup").Visible);
                 Assert.Equal(5d, Field<GridppReport>(form, "GridReport").Printer.PrintOffsetX);
@@ -140,9 +140,9 @@ namespace QuavaLix.Tests
             form = Open(Message());
             OnUi(() =>
             {
-                Assert.Equal("5", Field<TextBox>(form, "FilterTextBox").Text);
-                Assert.Equal("7", Field<TextBox>(form, "BeginTextBox").Text);
-                Assert.Equal("PDF", Field<AxComboBox>(form, "PaperSizeCombo").Text);
+                Assert.Equal("5", Field<TextBox>(form, "RightOffsetTextBox").Text);
+                Assert.Equal("7", Field<TextBox>(form, "DownOffsetTextBox").Text);
+                Assert.Equal("PDF", Field<AxComboBox>(form, "PrinterCombo").Text);
                 Call(form, "ShowToolsPanel", null, null);
                 Call(form, "HideToolsPanel", null, null);
                 Assert.False(Field<GroupBox>(form, "SettingsGroup").Visible);
@@ -225,10 +225,10 @@ namespace QuavaLix.Tests
             Assert.Contains("A1\t2.00\t6.000", Shown(form));
             try
             {
-                OnUi(() => Field<AxComboBox>(form, "PrinterCombo").ListIndex = 1);
+                OnUi(() => Field<AxComboBox>(form, "PriceModeCombo").ListIndex = 1);
                 Run(form, "ApplyPriceDisplayMode", null, null);
                 Assert.Contains("A1\t\t6.000", Shown(form));
-                OnUi(() => Field<AxComboBox>(form, "PrinterCombo").ListIndex = 2);
+                OnUi(() => Field<AxComboBox>(form, "PriceModeCombo").ListIndex = 2);
                 Run(form, "ApplyPriceDisplayMode", null, null);
                 Assert.Contains("A1\t\t\r", Shown(form).Replace("\n", "\r"));
             }
