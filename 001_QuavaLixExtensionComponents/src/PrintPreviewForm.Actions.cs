@@ -40,16 +40,16 @@ namespace QuavaLix.ExtensionComponents
         /// <summary>
         /// 绘制行号
         /// </summary>
+        /// <param name="sender"></param>
         /// <param name="e"></param>
-        /// <param name="o"></param>
-        private void DrawRowNumber(object e, DataGridViewRowPostPaintEventArgs o)
+        private void DrawRowNumber(object sender, DataGridViewRowPostPaintEventArgs e)
         {
             // The rectangle is the row's header cell, and right alignment puts the number about 4
             // pixels short of the header's right edge.
-            Rectangle rectangle = new Rectangle(o.RowBounds.Location.X,
-             o.RowBounds.Location.Y, (ReportGrid.RowHeadersWidth) - 4, o.RowBounds.Height);
-            TextRenderer.DrawText(o.Graphics,
-                (o.RowIndex + 1).ToString(),
+            Rectangle rectangle = new Rectangle(e.RowBounds.Location.X,
+             e.RowBounds.Location.Y, (ReportGrid.RowHeadersWidth) - 4, e.RowBounds.Height);
+            TextRenderer.DrawText(e.Graphics,
+                (e.RowIndex + 1).ToString(),
                 ReportGrid.RowHeadersDefaultCellStyle.Font,
                 rectangle, ReportGrid.RowHeadersDefaultCellStyle.ForeColor,
                 TextFormatFlags.VerticalCenter | TextFormatFlags.Right);
@@ -57,9 +57,9 @@ namespace QuavaLix.ExtensionComponents
         /// <summary>
         /// 保存并应用当前报表的打印机设置
         /// </summary>
+        /// <param name="sender"></param>
         /// <param name="e"></param>
-        /// <param name="o"></param>
-        private void PrintReport(object e, EventArgs o)
+        private void SavePrinterSetting(object sender, EventArgs e)
         {
             try
             {
@@ -125,9 +125,9 @@ namespace QuavaLix.ExtensionComponents
         /// <summary>
         /// 上传当前报表并替换为返回的报表
         /// </summary>
+        /// <param name="sender"></param>
         /// <param name="e"></param>
-        /// <param name="o"></param>
-        private void UploadReport(object e, EventArgs o)
+        private void UploadReport(object sender, EventArgs e)
         {
             Report report = (ReportGrid.CurrentRow?.DataBoundItem as Report);
             if (report == null)
@@ -145,8 +145,8 @@ namespace QuavaLix.ExtensionComponents
             // shown as the message.
             if (result["status"]?.ToObject<int>() == 200)
             {
-                var strHtmlData = result["data"]?.ToObject<Report>();
-                if (strHtmlData == null)
+                var nextReport = result["data"]?.ToObject<Report>();
+                if (nextReport == null)
                 {
                     MessageBox.Show("下一条没有了", GetResourceString(5088), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;
@@ -154,10 +154,10 @@ namespace QuavaLix.ExtensionComponents
                 // The new report takes the old one's place in the list, so the grid keeps its
                 // order and selection position.
                 int index = ReportPages.IndexOf(report);
-                ReportPages[index] = strHtmlData;
+                ReportPages[index] = nextReport;
                 MessageBox.Show(GetResourceString(6626), GetResourceString(5088), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ReportGrid.Refresh();
-                DisplayReport(strHtmlData);
+                DisplayReport(nextReport);
             }
             else
             {
@@ -168,9 +168,9 @@ namespace QuavaLix.ExtensionComponents
         /// <summary>
         /// 确认后提交当前报表并从列表移除
         /// </summary>
+        /// <param name="sender"></param>
         /// <param name="e"></param>
-        /// <param name="o"></param>
-        private void RefreshReportView(object e, EventArgs o)
+        private void ConfirmReport(object sender, EventArgs e)
         {
             Report report = ReportGrid.CurrentRow?.DataBoundItem as Report;
             if (report == null)
@@ -226,9 +226,9 @@ namespace QuavaLix.ExtensionComponents
         /// <summary>
         /// 切换价格金额显示模式并刷新报表
         /// </summary>
+        /// <param name="sender"></param>
         /// <param name="e"></param>
-        /// <param name="o"></param>
-        private void ApplyPriceDisplayMode(object e, EventArgs o)
+        private void ApplyPriceDisplayMode(object sender, EventArgs e)
         {
             // Leaving the mode unchanged avoids redrawing the report when the same choice is
             // picked again.

@@ -98,7 +98,7 @@ namespace QuavaLix.ExtensionComponents
             this.SaveSettingsButton.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("btnPrintReview.OcxState")));
             this.SaveSettingsButton.Size = new System.Drawing.Size(89, 27);
             this.SaveSettingsButton.TabIndex = 13;
-            this.SaveSettingsButton.ClickEvent += new System.EventHandler(this.PrintReport);
+            this.SaveSettingsButton.ClickEvent += new System.EventHandler(this.SavePrinterSetting);
             // 
             // PrinterCombo
             // 
@@ -107,7 +107,7 @@ namespace QuavaLix.ExtensionComponents
             this.PrinterCombo.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("CbxPrinter.OcxState")));
             this.PrinterCombo.Size = new System.Drawing.Size(390, 25);
             this.PrinterCombo.TabIndex = 12;
-            this.PrinterCombo.ClickEvent += new System.EventHandler(this.AnimateViewerZoom);
+            this.PrinterCombo.ClickEvent += new System.EventHandler(this.ApplyZoomChoice);
             // 
             // RightOffsetTextBox
             // 
@@ -263,7 +263,7 @@ namespace QuavaLix.ExtensionComponents
             this.ZoomComboBox.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject(GetResourceString(7720))));
             this.ZoomComboBox.Size = new System.Drawing.Size(96, 25);
             this.ZoomComboBox.TabIndex = 12;
-            this.ZoomComboBox.ClickEvent += new System.EventHandler(this.AnimateViewerZoom);
+            this.ZoomComboBox.ClickEvent += new System.EventHandler(this.ApplyZoomChoice);
             // 
             // ZoomOutButton
             // 
@@ -322,7 +322,7 @@ namespace QuavaLix.ExtensionComponents
             this.StyleButton.Size = new System.Drawing.Size(117, 27);
             this.StyleButton.TabIndex = 11;
             this.StyleButton.ClickEvent += new System.EventHandler(this.OnSelectHandTool);
-            this.StyleButton.DropDown += new System.EventHandler(this.OnViewMenuClick);
+            this.StyleButton.DropDown += new System.EventHandler(this.OnDesignMenuDropDown);
             // 
             // ToolsButton
             // 

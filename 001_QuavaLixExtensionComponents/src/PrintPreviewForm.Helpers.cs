@@ -57,7 +57,7 @@ namespace QuavaLix.ExtensionComponents
             PrintViewer.Report = GridReport;
             if (report == null)
                 return;
-            ShowReport(report);
+            ApplyPrinterSetting(report);
             GridReport.LoadFromFile(ReportParams.ReportPath);
             GridReport.FetchRecord += RefreshReportData;
             GridReport.TextBoxGetDisplayText += FillTextFields;
@@ -220,9 +220,9 @@ namespace QuavaLix.ExtensionComponents
             public bool MatchesReportLogo(Report report) => report.Xf_logo == repName;
         }
 
-        private sealed class StorageCredentials<T1, T2, T3>
+        private sealed class MarkPrintedRequest<T1, T2, T3>
         {
-            public StorageCredentials(T1 listName, T2 qxcs, T3 value)
+            public MarkPrintedRequest(T1 listName, T2 qxcs, T3 value)
             {
                 ListName = listName;
                 Qxcs = qxcs;

@@ -33,10 +33,10 @@ namespace QuavaLix.ExtensionComponents
                     // The endpoint path and the response key are read from the resource table by
                     // id, so the literal text is not held in this file.
                     string url = BaseUrl + GetResourceString(8352);
-                    StorageCredentials<string, string, string> credentials = new StorageCredentials<string, string, string>(ListName, QxcsValue, ExportParameterValue);
+                    MarkPrintedRequest<string, string, string> request = new MarkPrintedRequest<string, string, string>(ListName, QxcsValue, ExportParameterValue);
                     // Timeout is 100000 ms; the cast throws if the reply is not a JSON object,
                     // which the catch absorbs.
-                    JObject result = PostJson(url, AccessToken, JsonConvert.SerializeObject(credentials), 100000, false);
+                    JObject result = PostJson(url, AccessToken, JsonConvert.SerializeObject(request), 100000, false);
 
                     JToken code = result[GetResourceString(6540)];
                     // Only a code of exactly 200 counts as success; a missing code is treated as
@@ -56,7 +56,7 @@ namespace QuavaLix.ExtensionComponents
             catch { }
         }
 
-        private void ShowReport(string repName, string deviceId)
+        private void OnReportSaved(string repName, string deviceId)
         {
             ReportFilter filter = new ReportFilter();
             filter.repName = repName;
@@ -98,8 +98,8 @@ namespace QuavaLix.ExtensionComponents
                 if (!(string.IsNullOrWhiteSpace(ListName)) && !(string.IsNullOrWhiteSpace(ExportParameterValue)))
                 {
                     string url = BaseUrl + GetResourceString(8352);
-                    StorageCredentials<string, string, string> credentials = new StorageCredentials<string, string, string>(ListName, QxcsValue, ExportParameterValue);
-                    JObject result = PostJson(url, AccessToken, JsonConvert.SerializeObject(credentials), 100000, false);
+                    MarkPrintedRequest<string, string, string> request = new MarkPrintedRequest<string, string, string>(ListName, QxcsValue, ExportParameterValue);
+                    JObject result = PostJson(url, AccessToken, JsonConvert.SerializeObject(request), 100000, false);
 
                     JToken code = result[GetResourceString(6540)];
                     if (code != null && code.Value<int>() == 200)

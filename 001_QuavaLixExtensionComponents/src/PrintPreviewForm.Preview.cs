@@ -15,7 +15,7 @@ namespace QuavaLix.ExtensionComponents
             PrintViewer.ShowToolbar = false;
             PrintViewer.BorderStyle = gregn6Lib.GRViewerBorderStyle.grvbs3D;
             PrintViewer.ShowRuler = false;
-            foreach (var name in ColumnNames)
+            foreach (var name in ZoomChoices)
             {
                 ZoomComboBox.AddItem(name);
             }
@@ -29,10 +29,10 @@ namespace QuavaLix.ExtensionComponents
 
             MaximumSize = new Size(Screen.PrimaryScreen.WorkingArea.Width, Screen.PrimaryScreen.WorkingArea.Height);//全屏显示
             WindowState = FormWindowState.Maximized;
-            // Index 3 maps to 100 percent in AnimateViewerZoom; it is called directly because
+            // Index 3 maps to 100 percent in ApplyZoomChoice; it is called directly because
             // setting ListIndex here is not wired to it.
             ZoomComboBox.ListIndex = 3;
-            AnimateViewerZoom(null, null);
+            ApplyZoomChoice(null, null);
             RightOffsetTextBox.KeyPress += new KeyPressEventHandler(TxtNum_KeyPress);
             DownOffsetTextBox.KeyPress += new KeyPressEventHandler(TxtNum_KeyPress);
 
@@ -53,21 +53,21 @@ namespace QuavaLix.ExtensionComponents
 
             DisplayReport(ReportPages[SelectedIndex]);
             ReportGrid.SelectionChanged += new EventHandler(OnParamRowChanged);
-            ReportGrid.MouseUp += new MouseEventHandler(GridMouseDown);
+            ReportGrid.MouseUp += new MouseEventHandler(OnGridMouseUp);
             FlatEditBox.Text = string.Format(GetResourceString(5722), PrintViewer.CurrentPageNo, PrintViewer.PageCount);
         }
 
-        private void GridMouseDown(object s, MouseEventArgs o)
+        private void OnGridMouseUp(object sender, MouseEventArgs e)
         {
             // Only a right click on a cell opens the menu; clicks on headers or empty grid area
             // are ignored.
-            if (o.Button == MouseButtons.Right)
+            if (e.Button == MouseButtons.Right)
             {//判断你点的是不是右键
-                DataGridView.HitTestInfo hitTestInfo = ReportGrid.HitTest(o.X, o.Y);
+                DataGridView.HitTestInfo hitTestInfo = ReportGrid.HitTest(e.X, e.Y);
                 if (hitTestInfo.Type == DataGridViewHitTestType.Cell)
                 {//判断你点的是不是单元格
                     if (GridContextMenu == null) return;
-                    GridContextMenu.Show(ReportGrid, new Point(o.X, o.Y));//显示菜单
+                    GridContextMenu.Show(ReportGrid, new Point(e.X, e.Y));//显示菜单
                 }
             }
         }
@@ -77,7 +77,7 @@ namespace QuavaLix.ExtensionComponents
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void AnimateViewerZoom(object sender, EventArgs e)
+        private void ApplyZoomChoice(object sender, EventArgs e)
         {
             // Indexes 0 to 10 are fixed percentages, 11 to 13 fit to width, height or page; any
             // other index leaves the zoom unchanged.
@@ -170,12 +170,12 @@ namespace QuavaLix.ExtensionComponents
         /// 应用打印机配置
         /// </summary>
         /// <param name="e"></param>
-        private void ShowReport(Report e)
+        private void ApplyPrinterSetting(Report report)
         {
             try
             {
-                ReportParams.DefaultRepName = e.Xf_logo;
-                ReportParams.ReportType = e.Rep_type;
+                ReportParams.DefaultRepName = report.Xf_logo;
+                ReportParams.ReportType = report.Rep_type;
                 // The first allowed printer setting wins; the offset boxes are cleared when none
                 // matches, because the null-conditional gives null text.
                 CurrentPrinterSetting = StaticData.PrinterSettings.FirstOrDefault(IsPrinterAllowed);

@@ -65,17 +65,17 @@ namespace QuavaLix.ExtensionComponents
 
         void OnExportButtonClick(object sender, EventArgs e)
         {
-            ActionMenu.Show(this, new Point(ExportButton.Location.X, ExportButton.Location.Y + ExportButton.Height));
+            ExportMenu.Show(this, new Point(ExportButton.Location.X, ExportButton.Location.Y + ExportButton.Height));
         }
 
-        void OnViewMenuClick(object sender, EventArgs e)
+        void OnDesignMenuDropDown(object sender, EventArgs e)
         {
             // The view menu may not exist, and then the click does nothing.
-            if (EmptyMenu == null)
+            if (DesignMenu == null)
             {
                 return;
             }
-            EmptyMenu.Show(this, new Point(StyleButton.Location.X, ExportButton.Location.Y + ExportButton.Height));
+            DesignMenu.Show(this, new Point(StyleButton.Location.X, ExportButton.Location.Y + ExportButton.Height));
         }
 
         void OnNotifyButtonClick(object sender, EventArgs e)
@@ -114,8 +114,8 @@ namespace QuavaLix.ExtensionComponents
             }
 
             reportDesignForm = new ReportDesignForm(ReportParams);
-            // Saving in the designer calls ShowReport, so the preview reloads the edited template.
-            reportDesignForm.SaveReportSuccess += new ReportDesignForm.SaveReportSuccessHandle(ShowReport);
+            // Saving in the designer calls OnReportSaved, so the preview reloads the edited template.
+            reportDesignForm.SaveReportSuccess += new ReportDesignForm.SaveReportSuccessHandle(OnReportSaved);
             reportDesignForm.Show(this);
         }
 
@@ -278,9 +278,9 @@ namespace QuavaLix.ExtensionComponents
             SettingsGroup.Visible = true;
         }
 
-        void OnHostMouseMove(object sender, MouseEventArgs e)
+        void HideToolsOnMouseDown(object sender, MouseEventArgs e)
         {
-            // Moving the mouse over anything other than the settings panel hides it.
+            // A mouse press on anything other than the settings panel hides it.
             if (sender != SettingsGroup && SettingsGroup.Visible)
             {
                 SettingsGroup.Visible = false;

@@ -38,8 +38,8 @@ namespace QuavaLix.ExtensionComponents
         private bool IsPrint;
         private JObject UserInfo;
         private ContextMenu GridContextMenu;
-        private ContextMenu ActionMenu;
-        private ContextMenu EmptyMenu;
+        private ContextMenu ExportMenu;
+        private ContextMenu DesignMenu;
 
         /// <summary>
         /// 报表名称
@@ -50,7 +50,7 @@ namespace QuavaLix.ExtensionComponents
 
         public string ReportType;
 
-        private string[] ColumnNames;
+        private string[] ZoomChoices;
 
         private System.ComponentModel.IContainer components;
         private GroupBox SettingsGroup;
@@ -98,7 +98,7 @@ namespace QuavaLix.ExtensionComponents
             };
             this.ReportExportName = string.Empty;
             this.ReportType = string.Empty;
-            this.ColumnNames = new string[]
+            this.ZoomChoices = new string[]
             {
                 GetResourceString(4534), GetResourceString(4544), GetResourceString(4554), GetResourceString(4564),
                 GetResourceString(4576), GetResourceString(4588), GetResourceString(4600), GetResourceString(4612),
@@ -200,7 +200,7 @@ namespace QuavaLix.ExtensionComponents
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void HandleCloseClick(object e, EventArgs o)
+        private void HandleCloseClick(object sender, EventArgs e)
         {
             // This handler only turns off always-on-top; it does not close the form.
             SetTopMost(this, false);
@@ -210,14 +210,14 @@ namespace QuavaLix.ExtensionComponents
         private void BuildMenus()
         {
             MenuItem uploadItem = new MenuItem(GetResourceString(5096), new System.EventHandler(UploadReport));
-            MenuItem refreshItem = new MenuItem(GetResourceString(5114), new System.EventHandler(RefreshReportView));
-            // Refresh stays in the menu but is hidden for anyone who fails the system-user test
+            MenuItem confirmItem = new MenuItem(GetResourceString(5114), new System.EventHandler(ConfirmReport));
+            // Confirm stays in the menu but is hidden for anyone who fails the system-user test
             // used in LoadReport.
             if (this.UserInfo == null || AreStringsDifferent(GetJsonProperty(this.UserInfo, GetResourceString(4740))?.ToObject<string>(), GetResourceString(4754)))
             {
-                SetMenuItemVisible(refreshItem, false);
+                SetMenuItemVisible(confirmItem, false);
             }
-            this.GridContextMenu = new System.Windows.Forms.ContextMenu(new MenuItem[] { uploadItem, refreshItem });
+            this.GridContextMenu = new System.Windows.Forms.ContextMenu(new MenuItem[] { uploadItem, confirmItem });
 
             MenuItem menu1 = new MenuItem(GetResourceString(5128), new System.EventHandler(OnExportRequested));
             // All three export items share one handler; the tags 0, 1 and 2 tell it which item was
@@ -227,21 +227,21 @@ namespace QuavaLix.ExtensionComponents
             SetMenuTag(menu2, 1);
             MenuItem menu3 = new MenuItem(GetResourceString(5160), new System.EventHandler(OnExportRequested));
             SetMenuTag(menu3, 2);
-            this.ActionMenu = new System.Windows.Forms.ContextMenu(new MenuItem[] { menu1, menu2, menu3 });
+            this.ExportMenu = new System.Windows.Forms.ContextMenu(new MenuItem[] { menu1, menu2, menu3 });
 
             var permissions = GetPermissions(this.ReportParams);
             // Permissions are a string of flags, and position 9 (the tenth character) must be '1'.
             // A string of nine characters or fewer, including the empty one from the fallback
-            // paths, counts as denied, and EmptyMenu then stays null.
+            // paths, counts as denied, and DesignMenu then stays null.
             if (GetStringLength(permissions) <= 9 || GetCharAt(permissions, 9) != '1')
             {
                 SetButtonStyle(StyleButton, XtremeSuiteControls.PushButtonStyle.xtpButtonNormal);
                 return;
             }
 
-            MenuItem extraItem = new MenuItem(GetResourceString(5172), new System.EventHandler(OnDesignReportClick));
-            this.EmptyMenu = new System.Windows.Forms.ContextMenu();
-            AddMenuItem(GetMenuItems(this.EmptyMenu), extraItem);
+            MenuItem designItem = new MenuItem(GetResourceString(5172), new System.EventHandler(OnDesignReportClick));
+            this.DesignMenu = new System.Windows.Forms.ContextMenu();
+            AddMenuItem(GetMenuItems(this.DesignMenu), designItem);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -274,7 +274,7 @@ namespace QuavaLix.ExtensionComponents
 
                     if (control is Button)
                     {
-                        AddControlMouseDownHandler(control, new MouseEventHandler(this.OnHostMouseMove));
+                        AddControlMouseDownHandler(control, new MouseEventHandler(this.HideToolsOnMouseDown));
                     }
                 }
             }

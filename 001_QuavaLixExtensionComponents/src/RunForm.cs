@@ -26,7 +26,7 @@ namespace QuavaLix.ExtensionComponents
         /// <summary>
         /// 显示窗体事件
         /// </summary>
-        private void RunForm_Shown(object e, EventArgs o)
+        private void RunForm_Shown(object sender, EventArgs e)
         {
             Hide();
             this.Opacity = 1;

@@ -95,7 +95,7 @@ namespace QuavaLix.Tests
             var zoom = Field<AxComboBox>(form, "ZoomComboBox");
             Assert.Equal(100, OnUi(() => viewer.ZoomPercent));
             OnUi(() => zoom.ListIndex = 6);
-            Run(form, "AnimateViewerZoom", null, null);
+            Run(form, "ApplyZoomChoice", null, null);
             Assert.Equal(200, OnUi(() => viewer.ZoomPercent));
 
             Func<int, object, int> step = (from, direction) =>
@@ -126,7 +126,7 @@ namespace QuavaLix.Tests
                 Field<AxComboBox>(form, "PrinterCombo").Text = "PDF";
                 Field<TextBox>(form, "RightOffsetTextBox").Text = "5";
                 Field<TextBox>(form, "DownOffsetTextBox").Text = "7";
-                Call(form, "PrintReport", null, null);
+                Call(form, "SavePrinterSetting", null, null);
                 Assert.False(Field<GroupBox>(form, "SettingsGroup").Visible);
                 Assert.Equal(5d, Field<GridppReport>(form, "GridReport").Printer.PrintOffsetX);
                 Assert.Equal(7d, Field<GridppReport>(form, "GridReport").Printer.PrintOffsetY);
@@ -157,7 +157,7 @@ namespace QuavaLix.Tests
             message["reportExportName"] = "{No}-x";
             PrintPreviewForm form = Open(message);
             for (int i = 0; i < 3; i++)
-                OnUi(() => Field<ContextMenu>(form, "ActionMenu").MenuItems[i].PerformClick());
+                OnUi(() => Field<ContextMenu>(form, "ExportMenu").MenuItems[i].PerformClick());
             foreach (string name in new[] { "A1-x6364", "A1-x6376", "A1-x6388" })
             {
                 Assert.Contains("A2\t3", File.ReadAllText(name));
@@ -167,7 +167,7 @@ namespace QuavaLix.Tests
             message.Remove("reportExportName");
             message["reportType"] = "RT";
             form = Open(message);
-            OnUi(() => Field<ContextMenu>(form, "ActionMenu").MenuItems[1].PerformClick());
+            OnUi(() => Field<ContextMenu>(form, "ExportMenu").MenuItems[1].PerformClick());
             Assert.True(File.Exists("RT6358V16376"));
             File.Delete("RT6358V16376");
 
@@ -176,7 +176,7 @@ namespace QuavaLix.Tests
             message["reportExportName"] = "{No}-x";
             message["reportType"] = "RT";
             form = Open(message);
-            OnUi(() => Field<ContextMenu>(form, "ActionMenu").MenuItems[1].PerformClick());
+            OnUi(() => Field<ContextMenu>(form, "ExportMenu").MenuItems[1].PerformClick());
             Assert.True(File.Exists("RT6358V16376"));
             File.Delete("RT6358V16376");
         }
@@ -251,13 +251,13 @@ namespace QuavaLix.Tests
             var style = Field<AxPushButton>(form, "StyleButton");
             OnUi(() =>
             {
-                Assert.Null(Get(form, "EmptyMenu"));
+                Assert.Null(Get(form, "DesignMenu"));
                 Assert.Equal(XtremeSuiteControls.PushButtonStyle.xtpButtonNormal, style.Style);
                 Field<ParamData>(form, "ReportParams").Permissions = "0000000001";
                 style.Style = XtremeSuiteControls.PushButtonStyle.xtpButtonDropDown;
                 Call(form, "BuildMenus");
                 Assert.Equal(XtremeSuiteControls.PushButtonStyle.xtpButtonDropDown, style.Style);
-                Field<ContextMenu>(form, "EmptyMenu").MenuItems[0].PerformClick();
+                Field<ContextMenu>(form, "DesignMenu").MenuItems[0].PerformClick();
             });
             var designer = Field<ReportDesignForm>(form, "reportDesignForm");
             OnUi(() =>
