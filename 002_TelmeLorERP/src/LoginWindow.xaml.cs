@@ -39,15 +39,15 @@ namespace TelmeLor.ERP
         {
             try
             {
-                string str = GetFileName();
-                if (!string.IsNullOrWhiteSpace(str))
+                string fileName = GetFileName();
+                if (!string.IsNullOrWhiteSpace(fileName))
                 {
-                    JObject jobject = JObject.Parse(File.ReadAllText(str));
-                    this.UserName.Text = jobject["User"].Value<string>();
-                    bool isChecked = jobject["Checked"].Value<bool>();
+                    JObject saved = JObject.Parse(File.ReadAllText(fileName));
+                    this.UserName.Text = saved["User"].Value<string>();
+                    bool isChecked = saved["Checked"].Value<bool>();
                     this.UserChecked.IsChecked = new bool?(isChecked);
                     if (isChecked)
-                        this.UserPassword.Password = UnprotectPassword(jobject["Password"].Value<string>());
+                        this.UserPassword.Password = UnprotectPassword(saved["Password"].Value<string>());
                 }
             }
             catch
@@ -83,11 +83,11 @@ namespace TelmeLor.ERP
             cefSettings.Locale = "zh-CN";
             cefSettings.AcceptLanguageList = "zh-CN";
             cefSettings.LogSeverity = LogSeverity.Disable;
-            string str = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", "locales");
+            string localesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", "locales");
             cefSettings.CachePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cache", "browser");
             cefSettings.CefCommandLineArgs["lang"] = "zh-CN";
             cefSettings.CefCommandLineArgs.Add("disable-gpu", "1");
-            cefSettings.CefCommandLineArgs.Add("locales-dir-path", str);
+            cefSettings.CefCommandLineArgs.Add("locales-dir-path", localesPath);
             Cef.Initialize(cefSettings);
         }
 
@@ -113,35 +113,35 @@ namespace TelmeLor.ERP
 
         private void LoginBtn_Click(object sender, RoutedEventArgs e)
         {
-            string text = UserName.Text;
-            string str1 = UserPassword.Password;
-            if (string.IsNullOrWhiteSpace(text))
+            string userName = UserName.Text;
+            string password = UserPassword.Password;
+            if (string.IsNullOrWhiteSpace(userName))
             {
                 Prompt.Content = "用户名不能为空";
                 return;
             }
-            if (string.IsNullOrWhiteSpace(str1))
+            if (string.IsNullOrWhiteSpace(password))
             {
                 Prompt.Content = "密码不能为空";
                 return;
             }
             this.LoginBtn.IsEnabled = false;
             Prompt.Content = "请求中…";
-            string password = RsaCrypt.RSAEncrypt(str1, "RSA_PUBLIC_KEY_PLACEHOLDER");
-            JObject jobject = HttpUtil.Request("http://203.0.113.10:81/up/Api/Login", new
+            string encryptedPassword = RsaCrypt.RSAEncrypt(password, "RSA_PUBLIC_KEY_PLACEHOLDER");
+            JObject reply = HttpUtil.Request("http://203.0.113.10:81/up/Api/Login", new
             {
-                UserName = text,
+                UserName = userName,
                 PassWord = password
             }, string.Empty, "application/json;charset=utf-8", 10000);
-            if (jobject["Code"].ToObject<int>() == 200)
+            if (reply["Code"].ToObject<int>() == 200)
             {
-                this.CacheLoginInfo(text, str1, UserChecked.IsChecked.GetValueOrDefault());
+                this.CacheLoginInfo(userName, password, UserChecked.IsChecked.GetValueOrDefault());
                 this.Hide();
-                new MainWindow(jobject, text).Show();
+                new MainWindow(reply, userName).Show();
             }
             else
             {
-                HandyControl.Controls.MessageBox.Show(this, jobject["Msg"].Value<string>(), "提示", MessageBoxButton.OK,
+                HandyControl.Controls.MessageBox.Show(this, reply["Msg"].Value<string>(), "提示", MessageBoxButton.OK,
                     MessageBoxImage.Hand, MessageBoxResult.None);
             }
             this.LoginBtn.IsEnabled = true;
@@ -187,10 +187,10 @@ namespace TelmeLor.ERP
                 string path = Path.Combine(baseDirectory, "cache");
                 if (!Directory.Exists(path))
                     Directory.CreateDirectory(path);
-                string str = Path.Combine(path, "user.cache");
-                if (!File.Exists(str))
+                string fileName = Path.Combine(path, "user.cache");
+                if (!File.Exists(fileName))
                 {
-                    FileStream fileStream = new FileStream(str, FileMode.Create, FileAccess.ReadWrite);
+                    FileStream fileStream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
                     try
                     {
                         string json = JsonConvert.SerializeObject(new
@@ -209,7 +209,7 @@ namespace TelmeLor.ERP
                             fileStream.Dispose();
                     }
                 }
-                return str;
+                return fileName;
             }
             catch
             {
@@ -226,15 +226,15 @@ namespace TelmeLor.ERP
                 string path = Path.Combine(baseDirectory, "cache");
                 if (!Directory.Exists(path))
                     Directory.CreateDirectory(path);
-                string str = Path.Combine(path, "test.cache");
-                if (File.Exists(str))
+                string fileName = Path.Combine(path, "test.cache");
+                if (File.Exists(fileName))
                 {
                     this.TestVersionPrompt.Content =
-                        JObject.Parse(File.ReadAllText(str)).Value<string>("Content");
+                        JObject.Parse(File.ReadAllText(fileName)).Value<string>("Content");
                 }
                 else
                 {
-                    FileStream fileStream = new FileStream(str, FileMode.Create, FileAccess.ReadWrite);
+                    FileStream fileStream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
                     try
                     {
                         string json = JsonConvert.SerializeObject(new
@@ -267,13 +267,13 @@ namespace TelmeLor.ERP
                 if (!new CheckUpdateUtil().Start(ref url))
                     return;
                 MessageBox.Show("发现新版本，即将启动升级器", "升级提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
-                string text = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "updatesave\\Update.exe");
-                if (!File.Exists(text))
+                string updater = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "updatesave\\Update.exe");
+                if (!File.Exists(updater))
                 {
                     MessageBox.Show("缺少升级器", "提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     return;
                 }
-                Process.Start(text, url);
+                Process.Start(updater, url);
                 Environment.Exit(0);
             }
             catch (Exception ex)

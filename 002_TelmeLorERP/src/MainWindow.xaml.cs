@@ -92,8 +92,7 @@ namespace TelmeLor.ERP
             this.Browser.BrowserSettings.DefaultEncoding = "utf-8";
             this.Browser.BrowserSettings.AcceptLanguageList = "zh-CN,en;q=0.9";
 
-            var download = new DownloadHandler();
-            this.Browser.DownloadHandler = download;
+            this.Browser.DownloadHandler = new DownloadHandler();
 
             this.Browser.JsDialogHandler = new JsDialogHandler();
 
