@@ -28,10 +28,10 @@ namespace QuavaLix.ExtensionComponents
             if (!((theKey >= 48 && theKey <= 57) || theKey == 8))
             {
                 TextBox textBox = sender as TextBox;
-                double len;
+                double value;
                 // If the sender is not a TextBox, its text formats as empty and only the key
                 // itself is tested.
-                if (!double.TryParse(string.Format(GetResourceString(6468), textBox?.Text, theKey), out len))
+                if (!double.TryParse(string.Format(GetResourceString(6468), textBox?.Text, theKey), out value))
                 {
                     e.Handled = true;
                 }
@@ -194,7 +194,7 @@ namespace QuavaLix.ExtensionComponents
                 // Unhooked while the list is rebound so that clearing and resetting DataSource
                 // does not fire the row-changed handler against a half-rebuilt grid; it is hooked
                 // again on both exits below.
-                ReportGrid.SelectionChanged -= OnParamRowChanged;
+                ReportGrid.SelectionChanged -= OnReportRowChanged;
                 ReportPages.Remove(report);
                 // Setting DataSource to null first makes the grid rebind to the same list
                 // instance, so the removed row disappears; the list's CurrencyManager is told that
@@ -206,10 +206,10 @@ namespace QuavaLix.ExtensionComponents
                 if (report != null)
                 {
                     DisplayReport(report);
-                    ReportGrid.SelectionChanged += OnParamRowChanged;
+                    ReportGrid.SelectionChanged += OnReportRowChanged;
                     return;
                 }
-                ReportGrid.SelectionChanged += OnParamRowChanged;
+                ReportGrid.SelectionChanged += OnReportRowChanged;
                 // With no row left the viewer is stopped and given a fresh, empty report object,
                 // so the last removed report is no longer shown.
                 PrintViewer.Stop();

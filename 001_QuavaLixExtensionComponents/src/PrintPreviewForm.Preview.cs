@@ -48,11 +48,11 @@ namespace QuavaLix.ExtensionComponents
             if (SelectedIndex == -1)
                 SelectedIndex = 0;
             // Moving the binding position selects the row before SelectionChanged is hooked, so
-            // this initial selection does not raise OnParamRowChanged.
+            // this initial selection does not raise OnReportRowChanged.
             ReportGrid.BindingContext[ReportPages].Position = SelectedIndex;
 
             DisplayReport(ReportPages[SelectedIndex]);
-            ReportGrid.SelectionChanged += new EventHandler(OnParamRowChanged);
+            ReportGrid.SelectionChanged += new EventHandler(OnReportRowChanged);
             ReportGrid.MouseUp += new MouseEventHandler(OnGridMouseUp);
             FlatEditBox.Text = string.Format(GetResourceString(5722), PrintViewer.CurrentPageNo, PrintViewer.PageCount);
         }
@@ -132,9 +132,9 @@ namespace QuavaLix.ExtensionComponents
 
         private void ApplyFieldValue(gregn6Lib.IGRField e)
         {
-            if (ConfigJson == null)
+            if (PriceInfo == null)
                 return;
-            JToken option = ConfigJson[GetResourceString(5922)];
+            JToken option = PriceInfo[GetResourceString(5922)];
             string name = e.Name?.ToLower();
 
             if (name == GetResourceString(5952) || name == GetResourceString(5964)
@@ -150,7 +150,7 @@ namespace QuavaLix.ExtensionComponents
             {
                 // When this flag is false the field text is blanked rather than formatted; a
                 // missing flag key makes this line throw.
-                if (ConfigJson[GetResourceString(6208)].ToObject<bool>())
+                if (PriceInfo[GetResourceString(6208)].ToObject<bool>())
                     e.Format = option[GetResourceString(6234)]?.ToObject<string>() ?? string.Empty;
                 else
                     e.DisplayText = string.Empty;
@@ -159,7 +159,7 @@ namespace QuavaLix.ExtensionComponents
                 || name == GetResourceString(6116) || name == GetResourceString(6132)
                 || name == GetResourceString(6152) || name == GetResourceString(6174))
             {
-                if (ConfigJson[GetResourceString(6208)].ToObject<bool>())
+                if (PriceInfo[GetResourceString(6208)].ToObject<bool>())
                     e.Format = option[GetResourceString(6246)]?.ToObject<string>() ?? string.Empty;
                 else
                     e.DisplayText = string.Empty;

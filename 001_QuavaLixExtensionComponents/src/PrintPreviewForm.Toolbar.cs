@@ -124,7 +124,7 @@ namespace QuavaLix.ExtensionComponents
             FillReportRecords(GridReport, ReportData.Copy(), GetComboListIndex(PriceModeCombo));
         }
 
-        void OnParamRowChanged(object sender, EventArgs e)
+        void OnReportRowChanged(object sender, EventArgs e)
         {
             // Re-selecting the same row does not reload; with no current row the index falls back
             // to 0 and a null report is loaded.
@@ -171,9 +171,9 @@ namespace QuavaLix.ExtensionComponents
             {
                 return;
             }
-            // Placeholders are replaced only when the text matches one of the report fields;
+            // Placeholders are replaced only when the text matches one of the company fields;
             // otherwise the box keeps its text.
-            if (string.IsNullOrWhiteSpace(ReportFields.FirstOrDefault(filter.MatchesDisplayText)))
+            if (string.IsNullOrWhiteSpace(CompanyFields.FirstOrDefault(filter.MatchesDisplayText)))
             {
                 return;
             }

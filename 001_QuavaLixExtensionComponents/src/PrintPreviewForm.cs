@@ -30,9 +30,9 @@ namespace QuavaLix.ExtensionComponents
         private string BaseUrl;
         private string AccessToken;
         private JObject QueryDate;
-        private JObject ConfigJson;
+        private JObject PriceInfo;
         private ReportDesign.ParamData ReportParams;
-        private string[] ReportFields;
+        private string[] CompanyFields;
         private ReportDesign.ReportDesignForm reportDesignForm;
         private IWebSocketConnection Socket;
         private bool IsPrint;
@@ -91,7 +91,7 @@ namespace QuavaLix.ExtensionComponents
             // The decryption key is read from resources before LoadReport runs, since LoadReport
             // needs it.
             this.cipherKey = GetResourceString(924);
-            this.ReportFields = new string[]
+            this.CompanyFields = new string[]
             {
                 GetResourceString(4396), GetResourceString(4414), GetResourceString(4428), GetResourceString(4442),
                 GetResourceString(4460), GetResourceString(4478), GetResourceString(4498), GetResourceString(4516)
@@ -118,7 +118,7 @@ namespace QuavaLix.ExtensionComponents
             this.QueryDate = queryDate;
             this.UserInfo = userInfo;
             this.IsPrint = isPrint;
-            this.ConfigJson = priceInfo;
+            this.PriceInfo = priceInfo;
             this.DisplayNameMap = staticRemark;
             this.Socket = socket;
 
@@ -219,15 +219,15 @@ namespace QuavaLix.ExtensionComponents
             }
             this.GridContextMenu = new System.Windows.Forms.ContextMenu(new MenuItem[] { uploadItem, confirmItem });
 
-            MenuItem menu1 = new MenuItem(GetResourceString(5128), new System.EventHandler(OnExportRequested));
+            MenuItem excelItem = new MenuItem(GetResourceString(5128), new System.EventHandler(OnExportRequested));
             // All three export items share one handler; the tags 0, 1 and 2 tell it which item was
             // clicked.
-            SetMenuTag(menu1, 0);
-            MenuItem menu2 = new MenuItem(GetResourceString(5146), new System.EventHandler(OnExportRequested));
-            SetMenuTag(menu2, 1);
-            MenuItem menu3 = new MenuItem(GetResourceString(5160), new System.EventHandler(OnExportRequested));
-            SetMenuTag(menu3, 2);
-            this.ExportMenu = new System.Windows.Forms.ContextMenu(new MenuItem[] { menu1, menu2, menu3 });
+            SetMenuTag(excelItem, 0);
+            MenuItem pdfItem = new MenuItem(GetResourceString(5146), new System.EventHandler(OnExportRequested));
+            SetMenuTag(pdfItem, 1);
+            MenuItem imageItem = new MenuItem(GetResourceString(5160), new System.EventHandler(OnExportRequested));
+            SetMenuTag(imageItem, 2);
+            this.ExportMenu = new System.Windows.Forms.ContextMenu(new MenuItem[] { excelItem, pdfItem, imageItem });
 
             var permissions = GetPermissions(this.ReportParams);
             // Permissions are a string of flags, and position 9 (the tenth character) must be '1'.
@@ -329,7 +329,7 @@ namespace QuavaLix.ExtensionComponents
             var row = GetRowAt(table.Rows, 0);
             var companyInfo = new ReportDesign.CompanyInfo();
             // A non-string value, such as DBNull, becomes an empty string. These columns use the
-            // same resource ids as ReportFields.
+            // same resource ids as CompanyFields.
             SetCompanyName(companyInfo, GetRowValue(row, GetResourceString(4396)) as string ?? string.Empty);
             SetCompanyPhone(companyInfo, GetRowValue(row, GetResourceString(4414)) as string ?? string.Empty);
             SetCompanyFax(companyInfo, GetRowValue(row, GetResourceString(4428)) as string ?? string.Empty);

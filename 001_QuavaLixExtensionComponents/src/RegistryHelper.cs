@@ -135,12 +135,12 @@ namespace QuavaLix.ExtensionComponents
             }
             try
             {
-                string configPath1 = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "options.json");
-                if (File.Exists(configPath1))
+                string optionsPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "options.json");
+                if (File.Exists(optionsPath))
                 {
                     // options.json is removed on every call whether or not the printer settings
                     // loaded.
-                    File.Delete(configPath1);
+                    File.Delete(optionsPath);
                 }
             }
             catch

@@ -62,19 +62,19 @@ namespace QuavaLix.ExtensionComponents
             {
                 Invoke(new MethodInvoker(VersionUpdateHelper.StartUpdate));
                 //处理版本更新操作！
-                var fx = JObject.Parse(message);
-                switch (fx["status"]?.ToObject<int>() ?? -1)
+                var json = JObject.Parse(message);
+                switch (json["status"]?.ToObject<int>() ?? -1)
                 {
                     case -1:
                         Invoke(new MethodInvoker(() => new TestForm().Show()));
                         break;
                     //连接后初始化打印数据（预览按钮的状态）
                     case 0:
-                        InitData(fx);
+                        InitData(json);
                         break;
                     //打开打印预览窗口
                     case 1:
-                        GetData(fx, socket);
+                        GetData(json, socket);
                         break;
                 }
 
@@ -82,10 +82,10 @@ namespace QuavaLix.ExtensionComponents
             catch (Exception e)
             {
                 //写日志
-                var eT = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log");
-                if (!Directory.Exists(eT))
-                    Directory.CreateDirectory(eT);
-                File.AppendAllLines(Path.Combine(eT, DateTime.Now.ToString("yyyy-MM-dd") + ".txt"),
+                var logFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log");
+                if (!Directory.Exists(logFolder))
+                    Directory.CreateDirectory(logFolder);
+                File.AppendAllLines(Path.Combine(logFolder, DateTime.Now.ToString("yyyy-MM-dd") + ".txt"),
                     new string[]
                     {
                         $"时间：{DateTime.Now}，发生错误：{e.Message}\n，报文：{MaskToken(message)}"
@@ -172,18 +172,17 @@ namespace QuavaLix.ExtensionComponents
                 {
                     if (values != null && values.Length > 1 && !string.IsNullOrWhiteSpace(field))
                     {
-                        var d = dt.Clone();
+                        var valueRows = dt.Clone();
                         for (int i = 0; i < values.Length; i++)
                         {
-                            string arg = values[i];
-                            d.Clear();
-                            DataRow[] drs = dt.Select(field + "=" + "'" + arg?.Replace("'", "''") + "'");
-                            for(int j=0;j<drs.Length;j++)
+                            string value = values[i];
+                            valueRows.Clear();
+                            DataRow[] matches = dt.Select(field + "=" + "'" + value?.Replace("'", "''") + "'");
+                            for(int j=0;j<matches.Length;j++)
                             {
-                                var dr = drs[j];
-                                d.ImportRow(dr);
+                                valueRows.ImportRow(matches[j]);
                             }
-                            new PrintPreviewForm(listName, qxcs, arg, url, d, reportList, token, queryDate, userInfo, priceInfo, strText, staticRemark, i == values.Length - 1 ? socket : null, true).InitPrintView();
+                            new PrintPreviewForm(listName, qxcs, value, url, valueRows, reportList, token, queryDate, userInfo, priceInfo, strText, staticRemark, i == values.Length - 1 ? socket : null, true).InitPrintView();
                         }
                         return;
                     }
