@@ -131,7 +131,7 @@ namespace TelmeLor.ERP
             JObject reply = HttpUtil.Request("http://203.0.113.10:81/up/Api/Login", new
             {
                 UserName = userName,
-                PassWord = password
+                PassWord = encryptedPassword
             }, string.Empty, "application/json;charset=utf-8", 10000);
             if (reply["Code"].ToObject<int>() == 200)
             {
