@@ -71,7 +71,7 @@ namespace QuavaLix.ExtensionComponents
             if (GridReport == null)
                 return;
             GridReport.Print(true);
-            CheckRemoteStatus();
+            PostAndNotify();
         }
 
         /// <summary>
